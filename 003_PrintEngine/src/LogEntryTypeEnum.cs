@@ -1,0 +1,13 @@
+/// <summary>
+/// The numbers are explicit, so a member can be added without changing the values of the existing
+/// ones.
+/// </summary>
+public enum LogEntryTypeEnum
+{
+    system = 1,
+    payment =2,
+    print =3,
+    signalR = 4,
+    digitalDocument =5,
+    unspecific = 999
+}
