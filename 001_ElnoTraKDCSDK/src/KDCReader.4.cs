@@ -5,15 +5,8 @@ namespace ElnoTra.KDC.SDK
     /// <summary>
     /// Represents KDC Class Interface
     /// </summary>
-    public class KDCReader : IKDCReader
+    public partial class KDCReader : IKDCReader
     {
-        private const int UHF_MASK_MAX_LENGTH = 32;
-
-        /// <summary>
-        /// KDC State Info.
-        /// </summary>
-        private KDCDeviceStateInfo _deviceStateInfo;
-
         #region Barcode Symbologies
 
         #region UPC-E

@@ -2095,7 +2095,7 @@ namespace KDCUHF
                     int timeInMs = 0;
 
                     timeInMs = this._uhfReadingTimeout;
-                    if (this._uhfReadTagMode == (int)UHFReadTagMode.ACTIVE_READ && timeInMs == 0)
+                    if (this._uhfReadTagMode == (int)UHFReadTagMode.ACTIVE && timeInMs == 0)
                     {
                         timeInMs = DEFAULT_TIMEOUT;
                     }

@@ -1,5 +1,7 @@
 using System;
 
+namespace PrintEngine.Model;
+
 
    public class LogEntry
 {

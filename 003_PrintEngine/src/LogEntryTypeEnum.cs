@@ -1,3 +1,5 @@
+namespace PrintEngine.Model;
+
 /// <summary>
 /// The numbers are explicit, so a member can be added without changing the values of the existing
 /// ones.
@@ -9,5 +11,6 @@ public enum LogEntryTypeEnum
     print =3,
     signalR = 4,
     digitalDocument =5,
+    printParameter = 6,
     unspecific = 999
 }

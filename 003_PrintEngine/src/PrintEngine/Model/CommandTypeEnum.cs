@@ -10,6 +10,12 @@ namespace PrintEngine.Model
         FeedBackPrint = 3,
         FeedbackShutDown =4,
         Shutdown = 5,
+        ShutDown = Shutdown,
+        KeepAlive = 6,
+        CreatePreviewFile = 7,
+        CreateTemplatePreviewFile = 8,
+        GetFieldList = 9,
+        Parameter = 10,
         unspecific = 999
 
     }

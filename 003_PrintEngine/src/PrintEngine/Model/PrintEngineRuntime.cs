@@ -201,9 +201,7 @@ namespace PrintEngine.Model
                                             result.Label = responseLabelFile.GetInterfaceStructure;
 
                                             result.AddSuccess(MessageOriginEnum.Base, "Vorschau wurde erfolgreich erstellt", "Vorschau wurde erfolgreich erstellt", "");
-                                            // This moves the prefixed file out of work. Any later
-                                            // move of the same work path in the caller will then
-                                            // find no file.
+                                            // This moves the prefixed file out of work.
                                             File.Move(currentCommandFile, System.IO.Path.Combine(directoryCommandFileBak, iPrintEngineCommand.FileNameCommand));
 
                                         }
@@ -540,9 +538,7 @@ namespace PrintEngine.Model
 
             IF_OUT_CreatePreview result = new IF_OUT_CreatePreview();
 
-            // The returned value is not used. The call only loads the template into the shared
-            // cache as a side effect.
-            Template  emptyTemplate = PrintEngineRuntime.CheckTemplateAlreadyOpen(currentTemplate.FileName);
+            currentTemplate = PrintEngineRuntime.CheckTemplateAlreadyOpen(currentTemplate.FileName);
 
             if ( iPrintEngineCommand.PrintParameter != null)
             {
@@ -2187,8 +2183,7 @@ namespace PrintEngine.Model
 
                             case SoftwareEnum.PrintTagDesign:
                                 
-                            // No object is returned for PrintTagDesign on a cache hit, so this
-                            // method returns null then.
+                               labelFormatDocumentToReturn = PrintEngineRuntime.OpenTemplateList.GetTemplate(iFilePath);
                             break;
 
                             case SoftwareEnum.Bartender:
@@ -2591,7 +2586,7 @@ namespace PrintEngine.Model
                 // ProcessIDLabelSoftware receives the engine version string, not a process ID.
                 keepAliveObjektCommand.ProcessIDLabelSoftware = version;
                 keepAliveObjektCommand.LicenseServerPreferredConnection = licenseserverPreferredConnection;
-                keepAliveObjektCommand.LicenseServerPreferredConnection = licenseserverAlternateConnection;
+                keepAliveObjektCommand.LicenseServerAlternateConnection = licenseserverAlternateConnection;
 
 
                 keepAliveObjektCommand.Status = PrintEngineRuntime.StatusLabel();
@@ -3184,9 +3179,9 @@ namespace PrintEngine.Model
 
                                 currentTemplate.FileName = printEngineCommand.TemplateFile;
 
-                                // The ?? keeps a local Template when the cache returns null, for
-                                // example for PrintTagDesign. Its LabelFormat is then null and the
-                                // field loop below lands in its catch for every field.
+                                // The ?? keeps a local Template when the cache returns null. Its
+                                // LabelFormat is then null and the field loop below lands in its
+                                // catch for every field.
                                 currentTemplate = PrintEngineRuntime.CheckTemplateAlreadyOpen(currentTemplate.FileName) ?? currentTemplate;
 
                                 if (printEngineCommand.Label != null)
@@ -3766,12 +3761,6 @@ namespace PrintEngine.Model
 
                                             result = PrintEngineRuntime.CreatePreviewWithBartender(printEngineCommand, device);
 
-                                            LogEntry logEntryWorkBartender = new LogEntry(LogEntryTypeEnum.print,
-                                                           "Verschiebe Datei ins bak Verzeichnis: " + System.IO.Path.Combine(currentCommandFileBak, fileNameCommand));
-                                            PrintEngineRuntime.LogHandler.AddLogEntry(logEntryWorkBartender);
-
-                                            System.IO.File.Move(currentPath, System.IO.Path.Combine(currentCommandFileBak, fileNameCommand));
-                                        
                                             //Bei Bartender in die .bak, weil die Templatepreview die PRintPreview braucht
 
                                             break;
@@ -4553,11 +4542,9 @@ namespace PrintEngine.Model
                                         string templateFileName = System.IO.Path.GetFileName(printEngineCommand.TemplateFile);
 
 
-                                        // Only the file name is passed, so the file time lookup
-                                        // inside resolves against the current directory. This call
-                                        // fills the shared BarTender document that
+                                        // This call fills the shared BarTender document that
                                         // SetPrintParameter uses.
-                                        PrintEngineRuntime.CheckTemplateAlreadyOpen(templateFileName);
+                                        PrintEngineRuntime.CheckTemplateAlreadyOpen(printEngineCommand.TemplateFile);
 
 
 

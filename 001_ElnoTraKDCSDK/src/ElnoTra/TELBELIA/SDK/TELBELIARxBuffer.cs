@@ -5,12 +5,12 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Remoting;
 using System.Threading;
 
-namespace ElnoTra.TELBELIA.SDK
+namespace ElnoTra.KDC.SDK
 {
     /// <summary>
     /// Queues received packets by sequential integer key under one lock.
     /// </summary>
-    static class TELBELIARxBuffer
+    static class KDCRxBuffer
     {
         #region 변수 및 프로퍼티
 
@@ -43,7 +43,7 @@ namespace ElnoTra.TELBELIA.SDK
 
         #region 생성자
 
-        static TELBELIARxBuffer()
+        static KDCRxBuffer()
         {
             RxBufAddKey = -1;
             RxBufReadKey = -1;

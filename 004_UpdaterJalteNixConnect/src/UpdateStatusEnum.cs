@@ -1,0 +1,14 @@
+namespace Updater_JalteNixConnect
+{
+    public enum UpdateStatusEnum
+    {
+        undefined,
+        DownloadURLMissing,
+        UpdateStarted,
+        DownloadStarted,
+        UpdateinProcess,
+        UpdateFinished,
+        ErrorDownloadUpdate,
+        ErrorCopyUpdate
+    }
+}
