@@ -453,12 +453,12 @@ namespace ElnoTra.KDC.SDK
                 // its slot stays all zeros.
                 if (!string.IsNullOrEmpty(line1Message))
                 {
-                    // Truncation counts characters, not encoded bytes, so the 13-character limit
-                    // matches the 13-byte slot only for single-byte encodings.
+                    // Truncation counts characters, and the encoded line is then trimmed to the
+                    // whole characters that fit in the 13-byte slot.
                     if (line1Message.Length > nMaxLineTextSize)
                         line1Message = line1Message.Substring(0, nMaxLineTextSize);
 
-                    bLine1 = Encoding.GetEncoding(encoding).GetBytes(line1Message);
+                    bLine1 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line1Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line2Message))
@@ -466,7 +466,7 @@ namespace ElnoTra.KDC.SDK
                     if (line2Message.Length > nMaxLineTextSize)
                         line2Message = line2Message.Substring(0, nMaxLineTextSize);
 
-                    bLine2 = Encoding.GetEncoding(encoding).GetBytes(line2Message);
+                    bLine2 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line2Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line3Message))
@@ -474,7 +474,7 @@ namespace ElnoTra.KDC.SDK
                     if (line3Message.Length > nMaxLineTextSize)
                         line3Message = line3Message.Substring(0, nMaxLineTextSize);
 
-                    bLine3 = Encoding.GetEncoding(encoding).GetBytes(line3Message);
+                    bLine3 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line3Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line4Message))
@@ -482,7 +482,7 @@ namespace ElnoTra.KDC.SDK
                     if (line4Message.Length > nMaxLineTextSize)
                         line4Message = line4Message.Substring(0, nMaxLineTextSize);
 
-                    bLine4 = Encoding.GetEncoding(encoding).GetBytes(line4Message);
+                    bLine4 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line4Message, nMaxLineTextSize);
                 }
 
                 int nIndex = 0;
@@ -526,6 +526,18 @@ namespace ElnoTra.KDC.SDK
             return nReturnCode;
         }
 
+        // Encodes the text, dropping trailing characters until it fits in maxBytes.
+        private static byte[] GetBytesWithinLimit(Encoding encoding, string text, int maxBytes)
+        {
+            byte[] bytes = encoding.GetBytes(text);
+            while (bytes.Length > maxBytes && text.Length > 0)
+            {
+                int cut = (text.Length > 1 && char.IsLowSurrogate(text[text.Length - 1]) && char.IsHighSurrogate(text[text.Length - 2])) ? 2 : 1;
+                text = text.Substring(0, text.Length - cut);
+                bytes = encoding.GetBytes(text);
+            }
+            return bytes;
+        }
         
         /// <summary>
         /// This overload shows stored messages chosen by ID rather than text, so it sends 16 bytes
@@ -648,7 +660,7 @@ namespace ElnoTra.KDC.SDK
                     if (line1Message.Length > nMaxLineTextSize)
                         line1Message = line1Message.Substring(0, nMaxLineTextSize);
 
-                    bLine1 = Encoding.GetEncoding(encoding).GetBytes(line1Message);
+                    bLine1 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line1Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line2Message))
@@ -656,7 +668,7 @@ namespace ElnoTra.KDC.SDK
                     if (line2Message.Length > nMaxLineTextSize)
                         line2Message = line2Message.Substring(0, nMaxLineTextSize);
 
-                    bLine2 = Encoding.GetEncoding(encoding).GetBytes(line2Message);
+                    bLine2 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line2Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line3Message))
@@ -664,7 +676,7 @@ namespace ElnoTra.KDC.SDK
                     if (line3Message.Length > nMaxLineTextSize)
                         line3Message = line3Message.Substring(0, nMaxLineTextSize);
 
-                    bLine3 = Encoding.GetEncoding(encoding).GetBytes(line3Message);
+                    bLine3 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line3Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line4Message))
@@ -672,7 +684,7 @@ namespace ElnoTra.KDC.SDK
                     if (line4Message.Length > nMaxLineTextSize)
                         line4Message = line4Message.Substring(0, nMaxLineTextSize);
 
-                    bLine4 = Encoding.GetEncoding(encoding).GetBytes(line4Message);
+                    bLine4 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line4Message, nMaxLineTextSize);
                 }
 
                 int nIndex = 0;
@@ -790,7 +802,7 @@ namespace ElnoTra.KDC.SDK
                     if (line1Message.Length > nMaxLineTextSize)
                         line1Message = line1Message.Substring(0, nMaxLineTextSize);
 
-                    bLine1 = Encoding.GetEncoding(encoding).GetBytes(line1Message);
+                    bLine1 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line1Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line2Message))
@@ -798,7 +810,7 @@ namespace ElnoTra.KDC.SDK
                     if (line2Message.Length > nMaxLineTextSize)
                         line2Message = line2Message.Substring(0, nMaxLineTextSize);
 
-                    bLine2 = Encoding.GetEncoding(encoding).GetBytes(line2Message);
+                    bLine2 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line2Message, nMaxLineTextSize);
                 }
 
                 if (!string.IsNullOrEmpty(line3Message))
@@ -806,7 +818,7 @@ namespace ElnoTra.KDC.SDK
                     if (line3Message.Length > nMaxLineTextSize)
                         line3Message = line3Message.Substring(0, nMaxLineTextSize);
 
-                    bLine3 = Encoding.GetEncoding(encoding).GetBytes(line3Message);
+                    bLine3 = GetBytesWithinLimit(Encoding.GetEncoding(encoding), line3Message, nMaxLineTextSize);
                 }
 
                 int nIndex = 0;
@@ -823,7 +835,7 @@ namespace ElnoTra.KDC.SDK
                 Buffer.BlockCopy(bLine3, 0, param, nIndex, bLine3.Length);
                 nIndex += nMaxLineTextSize;
                 param[nIndex++] = (byte)(firstItemLineNumber & 0xff);
-                param[nIndex++] = (byte)(items.Length & 0xff);
+                param[nIndex++] = (byte)((items.Length > 8 ? 8 : items.Length) & 0xff);
 
                 int TotalItemNumInCommand = 0;
                 foreach (string item in items)
@@ -837,7 +849,7 @@ namespace ElnoTra.KDC.SDK
                         if (strItem.Length > nMaxLineTextSize)
                             strItem = strItem.Substring(0, nMaxLineTextSize);
 
-                        bItem = Encoding.GetEncoding(encoding).GetBytes(strItem);
+                        bItem = GetBytesWithinLimit(Encoding.GetEncoding(encoding), strItem, nMaxLineTextSize);
                     }
 
                     Buffer.BlockCopy(bItem, 0, param, nIndex, bItem.Length);
