@@ -415,8 +415,8 @@ namespace ElnoTra.KDC.SDK
                                                     {
                                                         if (KTSyncMode)
                                                         {
-                                                            KTSyncData = new byte[_rxBufferPtr];
-                                                            for (int m = 0; m < _rxBufferPtr; m++)
+                                                            KTSyncData = new byte[_rxBufferPtr - 1];
+                                                            for (int m = 0; m < _rxBufferPtr - 1; m++)
                                                                 KTSyncData[m] = _rxBuffer[m + 1];
                                                         }
 
