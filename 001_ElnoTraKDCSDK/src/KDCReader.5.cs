@@ -336,7 +336,7 @@ namespace ElnoTra.KDC.SDK
         private PixelDepth GetImagePixelDepth()
         {
             var depth = PixelDepth.BLACK_WHITE;
-            var cmdResult = ExecCommand(new KDCCommand { Command = CMD.GET_AIM_ID_SETTING });
+            var cmdResult = ExecCommand(new KDCCommand { Command = CMD.GET_IMAGE_PIXEL_DEPTH });
             if (cmdResult != null && cmdResult.Status)
             {
                 depth = (PixelDepth)KDCConverter.ToInt32(cmdResult.RawResult);
