@@ -378,7 +378,7 @@ namespace ElnoTra.KDC.SDK
                                 indexFirst = data.IndexOf('%');
                                 indexLast = data.IndexOf('?');
                                 indexNext = indexLast + 1;
-                                _wedgedData.track1Data = data.Substring(indexFirst, indexNext);//track 1  
+                                _wedgedData.track1Data = data.Substring(indexFirst, indexNext - indexFirst);//track 1  
                                 data = data.Substring(indexLast + 1, data.Length - indexNext);
                             }
                         }
@@ -390,7 +390,7 @@ namespace ElnoTra.KDC.SDK
                                 indexFirst = data.IndexOf(';');
                                 indexLast = data.IndexOf('?');
                                 indexNext = indexLast + 1;
-                                _wedgedData.track2Data = data.Substring(indexFirst, indexNext);//track 2
+                                _wedgedData.track2Data = data.Substring(indexFirst, indexNext - indexFirst);//track 2
                                 data = data.Substring(indexLast + 1, data.Length - indexNext);
                             }
                         }
@@ -402,7 +402,7 @@ namespace ElnoTra.KDC.SDK
                                 indexFirst = data.IndexOf(';');
                                 indexLast = data.IndexOf('?');
                                 indexNext = indexLast + 1;
-                                _wedgedData.track3Data = data.Substring(indexFirst, indexNext);//track 3
+                                _wedgedData.track3Data = data.Substring(indexFirst, indexNext - indexFirst);//track 3
                                 data = data.Substring(indexLast + 1, data.Length - indexNext);
                             }
                         }
