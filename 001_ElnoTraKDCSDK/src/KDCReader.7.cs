@@ -172,9 +172,9 @@ namespace ElnoTra.KDC.SDK
             }
 
             storedDataSize = totalMemory - memoryLeft;
-            // The wait time grows by 40 seconds per whole megabyte, using integer division. For
+            // The wait time grows by 40 seconds per megabyte, so fractions of a megabyte count. For
             // example, 2 MB gives (2-1)*40000+40000 = 80000 ms.
-            scanWaitTime = ((totalMemory / 1048576) - 1) * 40000 + 40000;   // 40000 msec = (40 sec)
+            scanWaitTime = ((totalMemory / 1048576.0) - 1) * 40000 + 40000;   // 40000 msec = (40 sec)
 
             // Synchronization is opened here and closed by FinishSynchronization at the end, on
             // both the success path and the timeout path.
