@@ -41,33 +41,32 @@ namespace ElnoTra.KDC.SDK
                 // 0 with 13 zero bytes.
                 if (string.IsNullOrEmpty(line1Message) == false)
                 {
-                    // The cap counts characters, not UTF-8 bytes. A 13-character line with
-                    // multi-byte characters encodes to more than 13 bytes, and the copy below then
-                    // runs into the next slot's length byte or past the 58-byte buffer and throws.
+                    // The cap counts characters, not UTF-8 bytes, so the encoded line is also
+                    // trimmed to the whole characters that fit in the 13-byte slot.
                     if (line1Message.Length > MAXMESSAGE)
                         line1Message = line1Message.Substring(0, MAXMESSAGE);
-                    btLine1Message = System.Text.Encoding.UTF8.GetBytes(line1Message);
+                    btLine1Message = GetBytesWithinLimit(Encoding.UTF8, line1Message, MAXMESSAGE);
                 }
 
                 if (string.IsNullOrEmpty(line2Message) == false)
                 {
                     if (line2Message.Length > MAXMESSAGE)
                         line2Message = line2Message.Substring(0, MAXMESSAGE);
-                    btLine2Message = System.Text.Encoding.UTF8.GetBytes(line2Message);
+                    btLine2Message = GetBytesWithinLimit(Encoding.UTF8, line2Message, MAXMESSAGE);
                 }
 
                 if (string.IsNullOrEmpty(line3Message) == false)
                 {
                     if (line3Message.Length > MAXMESSAGE)
                         line3Message = line3Message.Substring(0, MAXMESSAGE);
-                    btLine3Message = System.Text.Encoding.UTF8.GetBytes(line3Message);
+                    btLine3Message = GetBytesWithinLimit(Encoding.UTF8, line3Message, MAXMESSAGE);
                 }
 
                 if (string.IsNullOrEmpty(line4Message) == false)
                 {
                     if (line4Message.Length > MAXMESSAGE)
                         line4Message = line4Message.Substring(0, MAXMESSAGE);
-                    btLine4Message = System.Text.Encoding.UTF8.GetBytes(line4Message);
+                    btLine4Message = GetBytesWithinLimit(Encoding.UTF8, line4Message, MAXMESSAGE);
                 }
                 
                 int nIndex = 0;

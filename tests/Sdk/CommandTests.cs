@@ -133,5 +133,23 @@ namespace Tests.Sdk
             Assert.Equal(new byte[] { 0x02, 0x51, 0x00, 0x0C, 0, 0, 0, 0, 0x41, 0x02 }, frame.Take(10));
             Assert.Equal(KPOSConstants.RCODE_INVALID_PARAMETER, result);
         }
+
+        [Fact]
+        public void SetDisplayMessage_POS_KeepsEachEncodedLineInItsSlot()
+        {
+            var reader = new KDCReader();
+            var device = new FakeDevice(reader);
+            FakeDevice.Field("_isKPOSDevice").SetValue(reader, true);
+            device.Answer = b => b.Length == 1 ? new byte[] { 0x40 }
+                : new byte[] { 0x02, 0x53, 0x00, 0x0E, 0, 0, 0, 0, b[8], b[9], 0x00, 0x00, 0x00, 0x00 };
+
+            // Thirteen characters of two UTF-8 bytes each: only six whole ones fit the 13-byte slot.
+            int result = reader.SetDisplayMessage_POS("Größe", null, null, "ÄÄÄÄÄÄÄÄÄÄÄÄÄ", 30);
+
+            byte[] payload = device.Written[1].Skip(10).Take(58).ToArray();
+            Assert.Equal(7, payload[2]);
+            Assert.Equal(new byte[] { 12 }.Concat(Enumerable.Repeat(new byte[] { 0xC3, 0x84 }, 6).SelectMany(x => x)).Concat(new byte[] { 0 }), payload.Skip(44));
+            Assert.Equal(0, result);
+        }
     }
 }
