@@ -83,6 +83,7 @@ namespace ElnoTra.KDC.SDK
                 destPos += 2;
 
                 //CT(2)
+                Buffer.BlockCopy(buffer, srcPos, _cardData, destPos, 2);
                 srcPos += 2;
                 destPos += 2;
 
