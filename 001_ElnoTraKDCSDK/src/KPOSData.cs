@@ -251,7 +251,7 @@ namespace ElnoTra.KDC.SDK
                     break;
 
                 case KPOSEventCode.EV_ERROR_OCCURRED:
-                    result = true;
+                    result = this.ParseErrorOccurredData();
                     break;
 
                 case KPOSEventCode.EV_VALUE_ENTERED:
