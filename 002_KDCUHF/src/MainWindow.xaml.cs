@@ -804,7 +804,7 @@ namespace KDCUHF
                         {
                             if (!String.IsNullOrEmpty(this._txt_ReadWriteTag_AccessPassword.Text))
                             {
-                                accessPasswordString = this._txt_ReadWriteTag_AccessPassword.Text;
+                                accessPasswordString = this._isAscii == true ? AsciiToHex(this._txt_ReadWriteTag_AccessPassword.Text) : this._txt_ReadWriteTag_AccessPassword.Text;
                             }
                             else
                             {
@@ -965,7 +965,8 @@ namespace KDCUHF
                         {
                             if (uhfMemoryBank == UHFMemoryBank.RFU || (startAddressInBlock >= 0 && memeoryLength > 0))
                             {
-                                if (uhfMemoryBank == UHFMemoryBank.RFU && this._txt_ReadWriteTag_Data.Text.Length != 16) // kill and access password must be written together
+                                string writeDataString = this._isAscii == true ? AsciiToHex(this._txt_ReadWriteTag_Data.Text) : this._txt_ReadWriteTag_Data.Text;
+                                if (uhfMemoryBank == UHFMemoryBank.RFU && writeDataString.Length != 16) // kill and access password must be written together
                                 {
                                     ShowWarning("please input data with correct length!");
                                     return;
@@ -973,7 +974,7 @@ namespace KDCUHF
 
                                 if (!String.IsNullOrEmpty(this._txt_ReadWriteTag_AccessPassword.Text))
                                 {
-                                    accessPasswordString = this._txt_ReadWriteTag_AccessPassword.Text;
+                                    accessPasswordString = this._isAscii == true ? AsciiToHex(this._txt_ReadWriteTag_AccessPassword.Text) : this._txt_ReadWriteTag_AccessPassword.Text;
                                 }
                                 else
                                 {
@@ -991,11 +992,11 @@ namespace KDCUHF
 
                                 if (uhfStatus.GetUHFDataFormat() == UHFDataFormat.HEX_DECIMAL)
                                 {
-                                    writeData = KDCConverter.HexStringToHexStringByteArray(this._txt_ReadWriteTag_Data.Text); // convert hex decimal string to byte array
+                                    writeData = KDCConverter.HexStringToHexStringByteArray(writeDataString); // convert hex decimal string to byte array
                                 }
                                 else
                                 {
-                                    writeData = KDCConverter.HexStringToHexByteArray(this._txt_ReadWriteTag_Data.Text); // convert hex binary string to byte array
+                                    writeData = KDCConverter.HexStringToHexByteArray(writeDataString); // convert hex binary string to byte array
                                 }
 
                                 this.SetNotification("Writing Memory...", Brushes.DarkBlue);
@@ -1006,8 +1007,8 @@ namespace KDCUHF
                                     {
                                         // After a successful password write, the cached passwords
                                         // follow the new values so later commands use them.
-                                        this._killPasswordHex = this._txt_ReadWriteTag_Data.Text.Substring(0, 8);
-                                        this._readWritePasswordHex = this._txt_ReadWriteTag_Data.Text.Substring(8, 8);
+                                        this._killPasswordHex = writeDataString.Substring(0, 8);
+                                        this._readWritePasswordHex = writeDataString.Substring(8, 8);
                                         this._lockPasswordHex = this._readWritePasswordHex;
                                         this._untracePasswordHex = this._readWritePasswordHex;
 
@@ -1491,15 +1492,15 @@ namespace KDCUHF
                     int.TryParse(this._txt_SelectParameter_Start.Text, out pointer);
                     int.TryParse(this._txt_SelectParameter_Length.Text, out length);
 
-                    // The mask comes from the cached hex copy filled by Get, not from the mask
-                    // text box, so typed edits to the mask are not sent.
+                    // The mask comes from the mask text box, turned back into hex in ASCII display.
+                    string maskString = this._isAscii == true ? AsciiToHex(this._txt_SelectParameter_Mask.Text) : this._txt_SelectParameter_Mask.Text;
                     if (uhfStatus.GetUHFDataFormat() == UHFDataFormat.HEX_DECIMAL)
                     {
-                        maskData = KDCConverter.HexStringToHexStringByteArray(this._selectParameterMaskHex);
+                        maskData = KDCConverter.HexStringToHexStringByteArray(maskString);
                     }
                     else
                     {
-                        maskData = KDCConverter.HexStringToHexByteArray(this._selectParameterMaskHex);
+                        maskData = KDCConverter.HexStringToHexByteArray(maskString);
                     }
 
                     if (this._radioBtn_SelectParameter_Truncate_Enable.IsChecked.Value == true)
