@@ -34,14 +34,14 @@ public class LogHandler
 
 
             string tmpPath = PrintEngine.Model.PrintEngineRuntime.BaseDirectoryLogFiles;
-            // The file name holds the date only, so a restart on the same day overwrites that
-            // day's log with "Starte Log".
+            // The file name holds the date only, so a restart on the same day appends
+            // "Starte Log" to that day's log.
             string tmpFileName = CurrentDayTS.ToString("dd-MM-yyyy") + ".log";
             string tmpFilePath = tmpPath + "/" + tmpFileName;
             this.CurrentLogFilePath = tmpFilePath;
 
             Console.WriteLine(lastEntry);
-            File.WriteAllText(CurrentLogFilePath, lastEntry);
+            File.AppendAllText(CurrentLogFilePath, lastEntry);
 
 
         }
@@ -305,8 +305,7 @@ public class LogHandler
     }
 
     /// <summary>
-    /// Overwrites the current log file with the error banner, so earlier entries of that day are
-    /// lost.
+    /// Appends the error banner to the current log file, keeping earlier entries of that day.
     /// </summary>
     public void AddFatalError(string iErrorText)
     {
@@ -331,7 +330,7 @@ public class LogHandler
         tmpFatalReturnMessage = tmpFatalReturnMessage + "************************************************************************************************************************" + Environment.NewLine;
 
         Console.WriteLine(tmpFatalReturnMessage);
-        File.WriteAllText(CurrentLogFilePath, tmpFatalReturnMessage);
+        File.AppendAllText(CurrentLogFilePath, tmpFatalReturnMessage);
        
 
     }
@@ -366,8 +365,9 @@ public class LogHandler
         else
         {
             bool tmpFileIsOpen = true;
-            // The write is retried with no delay and no limit until it succeeds, so a file that
-            // stays locked blocks the caller forever.
+            int tmpAttempts = 0;
+            // The write is retried while another writer holds the file, for about a second; a
+            // file that stays locked leaves the entry only on the console.
             do
             {
 
@@ -380,7 +380,8 @@ public class LogHandler
                 catch (Exception ex)
                 {
 
-                    tmpFileIsOpen = false;
+                    tmpFileIsOpen = ++tmpAttempts >= 100;
+                    Thread.Sleep(10);
                 }
             } while (tmpFileIsOpen == false);
 

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -17,6 +18,9 @@ namespace Tests.PrintEngine
             {
                 Directory.CreateDirectory(p.Dir("Interface/Print"));
                 File.WriteAllText(p.Dir("Interface/Print/old.json"), "{}");
+                // A run earlier on the same day.
+                Directory.CreateDirectory(p.Dir("LogFiles"));
+                File.WriteAllText(p.Dir("LogFiles/" + DateTime.Now.ToString("dd-MM-yyyy") + ".log"), "Earlier run" + Environment.NewLine);
             }))
             {
                 JObject start = JObject.Parse(File.ReadAllText(pe.WaitForFile("Start", "Startup_*.json")));
@@ -28,6 +32,7 @@ namespace Tests.PrintEngine
                 Assert.Equal(pe.Process.Id, (int)keepAlive["ProcessID"]);
                 Assert.NotNull((string)keepAlive["LicenseServerAlternateConnection"]);
                 Assert.False(File.Exists(pe.Dir("Interface/Print/old.json")));
+                Assert.StartsWith("Earlier run", pe.Log);
                 Assert.Contains("Ende Bereinigung Interfaceverzeichnisse", pe.Log);
                 Assert.False(pe.Process.WaitForExit(1000));
             }
