@@ -38,9 +38,9 @@ namespace PrintEngine.Model
             LogEntry tmpLogEntry1 = new LogEntry(LogEntryTypeEnum.print, "Parameter werden gesetzt(Drucker:" + iDevice.PrinterNameWindows + "):" + iPrintParameter.PrintParamaterLabel);
             PrintEngineRuntime.LogHandler.AddLogEntry(tmpLogEntry1);
 
-            // This second assignment runs even when the existence check above failed, so an
-            // unknown printer name still ends up on this format.
-            if (!String.IsNullOrEmpty(iPrintParameter.WindowsPrinter))
+            // This second assignment runs only when the printer exists, so an unknown printer
+            // name never ends up on this format.
+            if (!String.IsNullOrEmpty(iPrintParameter.WindowsPrinter) && Tools.IsPrinterExist(iPrintParameter.WindowsPrinter))
             {
                 CurrentBartenderLabelFormat.PrintSetup.PrinterName = iPrintParameter.WindowsPrinter;
             }
