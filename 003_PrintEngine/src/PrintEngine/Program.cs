@@ -18,6 +18,8 @@ namespace PrintEngine
 
         private delegate bool SetConsoleCtrlEventHandler(CtrlType sig);
 
+        private static SetConsoleCtrlEventHandler ctrlHandler;
+
         enum CtrlType
         {
             CTRL_C_EVENT = 0,
@@ -29,9 +31,10 @@ namespace PrintEngine
 
         static void  Main(string[] args)
         {
-            // The delegate is passed to native code without a stored reference, so nothing in this
-            // code keeps it from being collected.
-            SetConsoleCtrlHandler(new SetConsoleCtrlEventHandler(Handler), true);
+            // The delegate is kept in a static field so that it stays alive while native code
+            // holds it.
+            ctrlHandler = new SetConsoleCtrlEventHandler(Handler);
+            SetConsoleCtrlHandler(ctrlHandler, true);
 
             System.Timers.Timer tmpTimer = new System.Timers.Timer();
             // The timer starts with the default interval before it is set to 30 seconds, and
