@@ -117,7 +117,11 @@ namespace Updater_JalteNixConnect.ViewModel.Commands
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {                        
-            if (!ViewModel.HasError)
+            if (e.Error != null)
+            {
+                ViewModel.UpdateStatus = UpdateStatusEnum.ErrorCopyUpdate;
+            }
+            else if (!ViewModel.HasError)
             {
                 ViewModel.UpdateStatus = UpdateStatusEnum.UpdateFinished;
             }
