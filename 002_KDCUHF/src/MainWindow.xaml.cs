@@ -1914,7 +1914,7 @@ namespace KDCUHF
 
                         // The EPC length must fit the five bits below the hide flag packed further
                         // down.
-                        if (epcLength < 0 || epcLength > UNTRACE_MAX_EPC_LENGTH)
+                        if (epcLength < UNTRACE_MIN_EPC_LENGTH || epcLength > UNTRACE_MAX_EPC_LENGTH)
                         {
                             ShowWarning("invalid epc Length!");
                             return;
@@ -2731,19 +2731,19 @@ namespace KDCUHF
                     this._comboBox_UHFConfiguration_UHFPower_Level.SelectedIndex = this._uhfPowerLevel;
                 }
 
-                this._radioBtn_UHFConfiguration_UHFReadTagMode_SingleRead.IsChecked = (this._uhfReadTagMode == 0 ? true : false);
-                this._radioBtn_UHFConfiguration_UHFReadTagMode_MultipleRead.IsChecked = (this._uhfReadTagMode == 1 ? true : false);
-                this._radioBtn_UHFConfiguration_UHFReadTagMode_ActiveRead.IsChecked = (this._uhfReadTagMode == 2 ? true : false);
+                this._radioBtn_UHFConfiguration_UHFReadTagMode_SingleRead.IsChecked = (this._uhfReadTagMode == (int)UHFReadTagMode.SINGLE ? true : false);
+                this._radioBtn_UHFConfiguration_UHFReadTagMode_MultipleRead.IsChecked = (this._uhfReadTagMode == (int)UHFReadTagMode.MULTIPLE ? true : false);
+                this._radioBtn_UHFConfiguration_UHFReadTagMode_ActiveRead.IsChecked = (this._uhfReadTagMode == (int)UHFReadTagMode.ACTIVE ? true : false);
 
                 this._radioBtn_UHFConfiguration_UHFReadMode_RFID.IsChecked = (this._uhfReadMode == 0 ? true : false);
                 this._radioBtn_UHFConfiguration_UHFReadMode_Barcode.IsChecked = (this._uhfReadMode == 1 ? true : false);
-                this._radioBtn_UHFConfiguration_UHFDataFormat_Binary.IsChecked = (this._uhfDataFormat == 0 ? true : false);
-                this._radioBtn_UHFConfiguration_UHFDataFormat_HexDecimal.IsChecked = (this._uhfDataFormat == 1 ? true : false);
+                this._radioBtn_UHFConfiguration_UHFDataFormat_Binary.IsChecked = (this._uhfDataFormat == (int)UHFDataFormat.BINARY ? true : false);
+                this._radioBtn_UHFConfiguration_UHFDataFormat_HexDecimal.IsChecked = (this._uhfDataFormat == (int)UHFDataFormat.HEX_DECIMAL ? true : false);
 
-                this._radioBtn_UHFConfiguration_UHFDataType_EPC.IsChecked = (this._uhfDataType == 0 ? true : false);
-                this._radioBtn_UHFConfiguration_UHFDataType_PCandEPC.IsChecked = (this._uhfDataType == 1 ? true : false);
-                this._radioBtn_UHFConfiguration_UHFDataType_RSSI_EPC.IsChecked = (this._uhfDataType == 2 ? true : false);
-                this._radioBtn_UHFConfiguration_UHFDataType_RSSI_PCandEPC.IsChecked = (this._uhfDataType == 3 ? true : false);
+                this._radioBtn_UHFConfiguration_UHFDataType_EPC.IsChecked = (this._uhfDataType == (int)UHFDataType.EPC ? true : false);
+                this._radioBtn_UHFConfiguration_UHFDataType_PCandEPC.IsChecked = (this._uhfDataType == (int)UHFDataType.PC_EPC ? true : false);
+                this._radioBtn_UHFConfiguration_UHFDataType_RSSI_EPC.IsChecked = (this._uhfDataType == (int)UHFDataType.RSSI_EPC ? true : false);
+                this._radioBtn_UHFConfiguration_UHFDataType_RSSI_PCandEPC.IsChecked = (this._uhfDataType == (int)UHFDataType.RSSI_PC_EPC ? true : false);
 
                 // Region codes start at 1: US=1, KR=2, JP=3, EU=4.
                 this._radioBtn_UHFConfiguration_UHFRegion_US.IsChecked = (this._uhfRegion == 1 ? true : false);
@@ -2792,21 +2792,21 @@ namespace KDCUHF
                 if (this._kdcReader.IsConnected() == true)
                 {
                     this._uhfPowerLevel = (this._comboBox_UHFConfiguration_UHFPower_Level.SelectedIndex > -1 ? this._comboBox_UHFConfiguration_UHFPower_Level.SelectedIndex : 0);
-                    this._uhfReadTagMode = (this._radioBtn_UHFConfiguration_UHFReadTagMode_SingleRead.IsChecked.Value == true ? 0 :
-                                           this._radioBtn_UHFConfiguration_UHFReadTagMode_MultipleRead.IsChecked.Value == true ? 1 :
-                                           this._radioBtn_UHFConfiguration_UHFReadTagMode_ActiveRead.IsChecked.Value == true ? 2 :
-                                           0);
+                    this._uhfReadTagMode = (this._radioBtn_UHFConfiguration_UHFReadTagMode_SingleRead.IsChecked.Value == true ? (int)UHFReadTagMode.SINGLE :
+                                           this._radioBtn_UHFConfiguration_UHFReadTagMode_MultipleRead.IsChecked.Value == true ? (int)UHFReadTagMode.MULTIPLE :
+                                           this._radioBtn_UHFConfiguration_UHFReadTagMode_ActiveRead.IsChecked.Value == true ? (int)UHFReadTagMode.ACTIVE :
+                                           (int)UHFReadTagMode.SINGLE);
                     this._uhfReadMode = (this._radioBtn_UHFConfiguration_UHFReadMode_RFID.IsChecked.Value == true ? 0 :
                                         this._radioBtn_UHFConfiguration_UHFReadMode_Barcode.IsChecked.Value == true ? 1 :
                                         0);
-                    this._uhfDataFormat = (this._radioBtn_UHFConfiguration_UHFDataFormat_Binary.IsChecked.Value == true ? 0 :
-                                          this._radioBtn_UHFConfiguration_UHFDataFormat_HexDecimal.IsChecked.Value == true ? 1 :
-                                          1);
-                    this._uhfDataType = (this._radioBtn_UHFConfiguration_UHFDataType_EPC.IsChecked.Value == true ? 0 :
-                                        this._radioBtn_UHFConfiguration_UHFDataType_PCandEPC.IsChecked.Value == true ? 1 :
-                                        this._radioBtn_UHFConfiguration_UHFDataType_RSSI_EPC.IsChecked.Value == true ? 2 :
-                                        this._radioBtn_UHFConfiguration_UHFDataType_RSSI_PCandEPC.IsChecked.Value == true ? 3 :
-                                        0);
+                    this._uhfDataFormat = (this._radioBtn_UHFConfiguration_UHFDataFormat_Binary.IsChecked.Value == true ? (int)UHFDataFormat.BINARY :
+                                          this._radioBtn_UHFConfiguration_UHFDataFormat_HexDecimal.IsChecked.Value == true ? (int)UHFDataFormat.HEX_DECIMAL :
+                                          (int)UHFDataFormat.HEX_DECIMAL);
+                    this._uhfDataType = (this._radioBtn_UHFConfiguration_UHFDataType_EPC.IsChecked.Value == true ? (int)UHFDataType.EPC :
+                                        this._radioBtn_UHFConfiguration_UHFDataType_PCandEPC.IsChecked.Value == true ? (int)UHFDataType.PC_EPC :
+                                        this._radioBtn_UHFConfiguration_UHFDataType_RSSI_EPC.IsChecked.Value == true ? (int)UHFDataType.RSSI_EPC :
+                                        this._radioBtn_UHFConfiguration_UHFDataType_RSSI_PCandEPC.IsChecked.Value == true ? (int)UHFDataType.RSSI_PC_EPC :
+                                        (int)UHFDataType.EPC);
                     this._uhfRegion = (this._radioBtn_UHFConfiguration_UHFRegion_US.IsChecked.Value == true ? 1 :
                                       this._radioBtn_UHFConfiguration_UHFRegion_KR.IsChecked.Value == true ? 2 :
                                       this._radioBtn_UHFConfiguration_UHFRegion_JP.IsChecked.Value == true ? 3 :
