@@ -115,7 +115,7 @@ namespace KDCUHF
         /// Gets Total Unique Tags in ListView.
         /// </summary>
         /// <returns>Number Of Unique Tags.</returns>
-        public int GetUniqueTag()
+        public int GetUniqueTagCount()
         {
             int uniqueTagCount = 0;
             try
@@ -135,7 +135,7 @@ namespace KDCUHF
         }
 
         /// <summary>
-        /// Gets Tag Per Second of Unique Tags.
+        /// Gets tags read per second, repeats included.
         /// </summary>
         /// <returns>Tags Per Second.</returns>
         public double GetSpeed()
@@ -150,7 +150,7 @@ namespace KDCUHF
                         // Total reads over accumulated milliseconds, scaled to reads per second:
                         // 250 reads over 5000 ms gives 50. With TotalTime at 0 the double division
                         // gives infinity or NaN rather than an exception.
-                        speed = (1000 * (double)GetTotalTag()) / ((double)TotalTime);
+                        speed = (1000 * (double)GetTotalTagCount()) / ((double)TotalTime);
                     }
                 }
             }
@@ -164,7 +164,7 @@ namespace KDCUHF
         /// Gets Total Tag Count.
         /// </summary>
         /// <returns>Tag Count.</returns>
-        public int GetTotalTag()
+        public int GetTotalTagCount()
         {
             int tagCount = 0;
             try
@@ -175,7 +175,7 @@ namespace KDCUHF
                     {
                         for (int i = 0; i < tagList.Count; i++)
                         {
-                            // Sums every read including repeats, so this exceeds GetUniqueTag
+                            // Sums every read including repeats, so this exceeds GetUniqueTagCount
                             // whenever any tag was seen more than once.
                             tagCount = tagCount + tagList[i].Count;
                         }
@@ -209,10 +209,10 @@ namespace KDCUHF
         }
 
         /// <summary>
-        /// Sets the total timer time.
+        /// Adds the elapsed time to the total timer time.
         /// </summary>
         /// <param name="timeElapsed">Time Elapsed in MilliSeconds.</param>
-        public void SetTotalTime(int timeElapsed)
+        public void AddToTotalTime(int timeElapsed)
         {
             try
             {

@@ -68,7 +68,7 @@ namespace KDCUHF
         /// Stopwatch reading at the previous duration update. The difference to the current reading
         /// is the duration step passed to UpdateInventory.
         /// </summary>
-        private long _lastReadTimeInMSec; // last time the RFIDDataReceived event has been occurred
+        private long _lastDurationUpdateMs;
         /// <summary>
         /// Written by the key event handler and polled by the StopWatch loop on another thread.
         /// Clearing it ends the loop.
@@ -86,7 +86,8 @@ namespace KDCUHF
         #region SettingsTab - KDC Configuration
 
         /// <summary>
-        /// Loaded from the reader. GetTagList clamps it to DEFAULT_TIMEOUT..MAX_TIMEOUT before use.
+        /// Loaded from the reader. GetTagList uses DEFAULT_TIMEOUT instead whenever it is outside
+        /// DEFAULT_TIMEOUT..MAX_TIMEOUT.
         /// </summary>
         private int _uhfReadingTimeout; // UHF reading timeout before finding any UHF tag
 
@@ -169,8 +170,8 @@ namespace KDCUHF
 
         #region Embedded dll
         /// <summary>
-        /// Set only when loading the embedded assembly into memory fails and the resource is
-        /// written out to a file instead.
+        /// Set only when EmbeddedAssembly.Load throws: the resource is missing or both its
+        /// in-memory and temp-file loads failed.
         /// </summary>
         string tempManagedDllPath = String.Empty; // path where saving the embedded dll
         string managedName = "KDCReader.dll";
@@ -183,7 +184,7 @@ namespace KDCUHF
         private KDCReader _kdcReader; // KDC Kodem Reader Object
         private bool _connectionInProgress; // to identify that connection/disconnection is in progress or not
 
-        private int _memoryStatus; // total sum of kdc meory(KB)
+        private int _memoryLeftKB; // kdc memory left (KB)
 
         private int _batteryLevel; // current kdc battery level with percentage value
         private int _extBatteryLevel; // current kdc external battery level with percentage value
@@ -206,8 +207,8 @@ namespace KDCUHF
             {
                 EmbeddedAssembly.Load(managedResource, managedName);
 
-                // Hooked only after the in-memory load succeeds. With the file fallback, the
-                // runtime is left to find the extracted library on its own.
+                // Hooked whenever Load returns, whether it loaded the assembly from memory or
+                // from its temp-file copy.
                 AppDomain.CurrentDomain.AssemblyResolve +=
                    new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             }
@@ -1058,52 +1059,52 @@ namespace KDCUHF
                 {
                     if (this._isTagSelected == true)
                     {
-                        int lockStatus = 0;
+                        int lockMask = 0;
                         UHFStatus uhfStatus = null;
 
                         byte[] accessPassword = null;
                         string accessPasswordString = string.Empty;
                         string actionString = string.Empty;
 
-                        int uhfLockBank = 0;
-                        int uhfUnlockBank = 0;
-                        int uhfPermLockBank = 0;
-                        int uhfPermUnlockBank = 0;
+                        int bankMaskBit = 0;
+                        int bankLockBit = 0;
+                        int bankPermMaskBit = 0;
+                        int bankPermLockBit = 0;
 
                         if (this._radioBtn_LockTag_AccessPassword.IsChecked.Value == true)
                         {
-                            uhfLockBank = UHFConstants.UHF_ACCESS_PWD_MASK;
-                            uhfUnlockBank = UHFConstants.UHF_ACCESS_PWD_LOCK;
-                            uhfPermLockBank = UHFConstants.UHF_ACCESS_PWD_PERM_MASK;
-                            uhfPermUnlockBank = UHFConstants.UHF_ACCESS_PWD_PERM_LOCK;
+                            bankMaskBit = UHFConstants.UHF_ACCESS_PWD_MASK;
+                            bankLockBit = UHFConstants.UHF_ACCESS_PWD_LOCK;
+                            bankPermMaskBit = UHFConstants.UHF_ACCESS_PWD_PERM_MASK;
+                            bankPermLockBit = UHFConstants.UHF_ACCESS_PWD_PERM_LOCK;
                         }
                         else if (this._radioBtn_LockTag_KillPassword.IsChecked.Value == true)
                         {
-                            uhfLockBank = UHFConstants.UHF_KILL_PWD_MASK;
-                            uhfUnlockBank = UHFConstants.UHF_KILL_PWD_LOCK;
-                            uhfPermLockBank = UHFConstants.UHF_KILL_PWD_PERM_MASK;
-                            uhfPermUnlockBank = UHFConstants.UHF_KILL_PWD_PERM_LOCK;
+                            bankMaskBit = UHFConstants.UHF_KILL_PWD_MASK;
+                            bankLockBit = UHFConstants.UHF_KILL_PWD_LOCK;
+                            bankPermMaskBit = UHFConstants.UHF_KILL_PWD_PERM_MASK;
+                            bankPermLockBit = UHFConstants.UHF_KILL_PWD_PERM_LOCK;
                         }
                         else if (this._radioBtn_LockTag_TID.IsChecked.Value == true)
                         {
-                            uhfLockBank = UHFConstants.UHF_TID_MEMORY_MASK;
-                            uhfUnlockBank = UHFConstants.UHF_TID_MEMORY_LOCK;
-                            uhfPermLockBank = UHFConstants.UHF_TID_MEMORY_PERM_MASK;
-                            uhfPermUnlockBank = UHFConstants.UHF_TID_MEMORY_PERM_LOCK;
+                            bankMaskBit = UHFConstants.UHF_TID_MEMORY_MASK;
+                            bankLockBit = UHFConstants.UHF_TID_MEMORY_LOCK;
+                            bankPermMaskBit = UHFConstants.UHF_TID_MEMORY_PERM_MASK;
+                            bankPermLockBit = UHFConstants.UHF_TID_MEMORY_PERM_LOCK;
                         }
                         else if (this._radioBtn_LockTag_User.IsChecked.Value == true)
                         {
-                            uhfLockBank = UHFConstants.UHF_USER_MEMORY_MASK;
-                            uhfUnlockBank = UHFConstants.UHF_USER_MEMORY_LOCK;
-                            uhfPermLockBank = UHFConstants.UHF_USER_MEMORY_PERM_MASK;
-                            uhfPermUnlockBank = UHFConstants.UHF_USER_MEMORY_PERM_LOCK;
+                            bankMaskBit = UHFConstants.UHF_USER_MEMORY_MASK;
+                            bankLockBit = UHFConstants.UHF_USER_MEMORY_LOCK;
+                            bankPermMaskBit = UHFConstants.UHF_USER_MEMORY_PERM_MASK;
+                            bankPermLockBit = UHFConstants.UHF_USER_MEMORY_PERM_LOCK;
                         }
                         else if (this._radioBtn_LockTag_EPC.IsChecked.Value == true)
                         {
-                            uhfLockBank = UHFConstants.UHF_EPC_MEMORY_MASK;
-                            uhfUnlockBank = UHFConstants.UHF_EPC_MEMORY_LOCK;
-                            uhfPermLockBank = UHFConstants.UHF_EPC_MEMORY_PERM_MASK;
-                            uhfPermUnlockBank = UHFConstants.UHF_EPC_MEMORY_PERM_LOCK;
+                            bankMaskBit = UHFConstants.UHF_EPC_MEMORY_MASK;
+                            bankLockBit = UHFConstants.UHF_EPC_MEMORY_LOCK;
+                            bankPermMaskBit = UHFConstants.UHF_EPC_MEMORY_PERM_MASK;
+                            bankPermLockBit = UHFConstants.UHF_EPC_MEMORY_PERM_LOCK;
                         }
                         else
                         {
@@ -1117,19 +1118,19 @@ namespace KDCUHF
                             // effect. Unlock sends the masks with both action bits clear. Lock
                             // adds the lock bit, permanent unlock adds the permanent bit, and
                             // permanent lock adds both.
-                            lockStatus = uhfLockBank | uhfPermLockBank;
+                            lockMask = bankMaskBit | bankPermMaskBit;
                         }
                         else if (this._radioBtn_LockTag_Lock.IsChecked.Value == true)
                         {
-                            lockStatus = uhfLockBank | uhfUnlockBank | uhfPermLockBank;
+                            lockMask = bankMaskBit | bankLockBit | bankPermMaskBit;
                         }
                         else if (this._radioBtn_LockTag_PermanentUnLock.IsChecked.Value == true)
                         {
-                            lockStatus = uhfLockBank | uhfPermLockBank | uhfPermUnlockBank;
+                            lockMask = bankMaskBit | bankPermMaskBit | bankPermLockBit;
                         }
                         else if (this._radioBtn_LockTag_PermanentLock.IsChecked.Value == true)
                         {
-                            lockStatus = uhfLockBank | uhfUnlockBank | uhfPermLockBank | uhfPermUnlockBank;
+                            lockMask = bankMaskBit | bankLockBit | bankPermMaskBit | bankPermLockBit;
                         }
                         else
                         {
@@ -1185,7 +1186,7 @@ namespace KDCUHF
                         }
 
                         this.SetNotification(actionString + "Tag...", Brushes.DarkBlue);
-                        if (this._kdcReader.SetUHFTagLock(accessPassword, lockStatus, uhfStatus) == true)
+                        if (this._kdcReader.SetUHFTagLock(accessPassword, lockMask, uhfStatus) == true)
                         {
                             this.SetNotification(actionString + "Tag... succeeded!", Brushes.DarkGreen);
                         }
@@ -2009,8 +2010,8 @@ namespace KDCUHF
                     currTimeInMs = this._stopWatch.ElapsedMilliseconds;
                     // Only the step since the previous update is passed. The inventory adds the
                     // steps into its total time.
-                    durationInMs = currTimeInMs - this._lastReadTimeInMSec;
-                    this._lastReadTimeInMSec = currTimeInMs;
+                    durationInMs = currTimeInMs - this._lastDurationUpdateMs;
+                    this._lastDurationUpdateMs = currTimeInMs;
                     if (this._isSoftTrigger == true) // soft trigger
                     {
                         this.UpdateInventory(durationInMs, true);
@@ -2028,13 +2029,13 @@ namespace KDCUHF
 
                 // update the inventory last time before finishing the stop watch
                 currTimeInMs = this._stopWatch.ElapsedMilliseconds;
-                durationInMs = currTimeInMs - this._lastReadTimeInMSec;
-                this._lastReadTimeInMSec = currTimeInMs;
+                durationInMs = currTimeInMs - this._lastDurationUpdateMs;
+                this._lastDurationUpdateMs = currTimeInMs;
                 this.UpdateInventory(durationInMs, true); 
                 this.UpdateInventory(durationInMs, false);
                 // Reset so the next run starts from a fresh stopwatch at 0 without a negative
                 // first step.
-                this._lastReadTimeInMSec = 0;
+                this._lastDurationUpdateMs = 0;
 
                 this._stopWatch.Stop();
                 this._stopWatch.Reset();
@@ -2058,7 +2059,7 @@ namespace KDCUHF
                 {
                     this._dataGrid_Inventory.DataContext = null; // clear the datagrid
 
-                    this._inventoryTagHex.SetTotalTime((int)elapsedTime); // update the totaltime
+                    this._inventoryTagHex.AddToTotalTime((int)elapsedTime); // update the totaltime
                     if (updateDurationOnly == true)
                     {
                         this.UpdateInventoryDuration(); // update duration ui
@@ -2234,7 +2235,7 @@ namespace KDCUHF
                 this._txt_Inventoried_Tag_7.Text = string.Empty;
                 this._txt_Inventoried_Tag_8.Text = string.Empty;
 
-                tag = Encoding.UTF8.GetBytes(this._inventoryTagHex.GetUniqueTag().ToString());
+                tag = Encoding.UTF8.GetBytes(this._inventoryTagHex.GetUniqueTagCount().ToString());
                 Array.Reverse(tag);
                 tagString = Encoding.UTF8.GetString(tag);
 
@@ -2569,7 +2570,7 @@ namespace KDCUHF
                 this._txt_Inventoried_TotalTag_7.Text = string.Empty;
                 this._txt_Inventoried_TotalTag_8.Text = string.Empty;
 
-                totalTag = Encoding.UTF8.GetBytes(this._inventoryTagHex.GetTotalTag().ToString());
+                totalTag = Encoding.UTF8.GetBytes(this._inventoryTagHex.GetTotalTagCount().ToString());
                 Array.Reverse(totalTag);
                 totalTagString = Encoding.UTF8.GetString(totalTag);
 
@@ -2860,7 +2861,7 @@ namespace KDCUHF
                 this._txt_KDCInfo_FirmwareVersion.Text = this._firmwareVersion + " " + this._buildVersion;
                 this._txt_KDCInfo_BluetoothMACAddress.Text = this._bluetoothMACAddress;
                 this._txt_KDCInfo_BluetoothFirmwareVersion.Text = this._bluetoothFirmwareVersion;
-                this._txt_KDCInfo_MemoryStatus.Text = this._memoryStatus.ToString() + " KB left";
+                this._txt_KDCInfo_MemoryStatus.Text = this._memoryLeftKB.ToString() + " KB left";
 
                 this._batteryLevel = this._kdcReader.GetBatteryLevel();
                 this._extBatteryLevel = this._kdcReader.GetExtendedBatteryLevel();
@@ -2919,7 +2920,7 @@ namespace KDCUHF
                         this._buildVersion = this._kdcReader.GetFirmwareBuildVersion();
                         this._bluetoothMACAddress = _kdcReader.GetBluetoothMACAddress();
                         this._bluetoothFirmwareVersion = _kdcReader.GetBluetoothFirmwareVersion();
-                        this._memoryStatus = this._kdcReader.GetMemoryLeft();
+                        this._memoryLeftKB = this._kdcReader.GetMemoryLeft();
                         this._batteryLevel = this._kdcReader.GetBatteryLevel();
                         this._extBatteryLevel = this._kdcReader.GetExtendedBatteryLevel();
                         kdcModelName = this._kdcReader.GetKDCModelName();
@@ -3026,7 +3027,7 @@ namespace KDCUHF
                     this._applicationVersion = String.Empty;
                     this._bluetoothMACAddress = String.Empty;
                     this._bluetoothFirmwareVersion = String.Empty;
-                    this._memoryStatus = 0;
+                    this._memoryLeftKB = 0;
                     this._batteryLevel = 0;
                     this._extBatteryLevel = 0;
                 }
