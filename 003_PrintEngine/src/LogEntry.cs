@@ -21,8 +21,6 @@ namespace PrintEngine.Model;
     {
         get
         {
-             string tmpReturn = "";
-
             string tmpTimeString =  DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss"); 
 
             switch (this.LogEntryTypeEnum)
@@ -52,8 +50,7 @@ namespace PrintEngine.Model;
 
             // For example "<●●●>05.03.2024 14:02:11 Drucksystem: text"; unspecific entries get no
             // category label.
-            tmpReturn = "<●●●>" + tmpTimeString + this.LogEntryText;
-            return tmpReturn;
+            return "<●●●>" + tmpTimeString + this.LogEntryText;
 
         }
     }

@@ -77,7 +77,7 @@ public class LogHandler
 
                     // A file last written 7.5 days ago is deleted; one written exactly seven days
                     // ago is kept.
-                    if (((TimeSpan)(DateTime.Now - lastUpdate)).TotalDays > 7)
+                    if ((DateTime.Now - lastUpdate).TotalDays > 7)
                     {
                         File.Delete(file);
                         LogEntry tmpLogEntry1 = new LogEntry(LogEntryTypeEnum.system, "Logdatei: " + file + " wurde gelöscht");

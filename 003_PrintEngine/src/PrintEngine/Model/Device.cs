@@ -25,10 +25,7 @@ namespace PrintEngine.Model
         {
             get
             {
-                string tmpReturn = "";
-
-                tmpReturn = "IP:" + this.IPAdress + " TCP-Port:" + this.TCPPort.ToString();
-                return tmpReturn;
+                return "IP:" + this.IPAdress + " TCP-Port:" + this.TCPPort.ToString();
             }
         }
     }

@@ -81,9 +81,7 @@ namespace PrintEngine.Model
         get
         {
 
-            string tmpReturn = this.ClientCode + "_" + this.Device.DeviceID;
-
-            return tmpReturn;
+            return this.ClientCode + "_" + this.Device.DeviceID;
 
         }
     }
@@ -132,8 +130,8 @@ namespace PrintEngine.Model
         get
         {
 
-            string tmpReturn = this.Device.DeviceID;
-            string directoryPath = PrintEngineRuntime.BaseDirectoryClient + "\\Printport\\" + tmpReturn;
+            string tmpDeviceID = this.Device.DeviceID;
+            string directoryPath = PrintEngineRuntime.BaseDirectoryClient + "\\Printport\\" + tmpDeviceID;
             // Prüfen, ob das Verzeichnis existiert
             if (!System.IO.Directory.Exists(directoryPath))
             {
@@ -142,9 +140,7 @@ namespace PrintEngine.Model
             }
             // Every job for the same device writes to the same PrintFile.prn path, so each new
             // file replaces the one before it.
-            string tmpReturn1 = directoryPath + "\\PrintFile.prn";
-
-            return tmpReturn1;
+            return directoryPath + "\\PrintFile.prn";
 
         }
     }

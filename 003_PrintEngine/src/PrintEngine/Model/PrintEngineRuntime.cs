@@ -1098,7 +1098,7 @@ namespace PrintEngine.Model
         public static Bitmap ByteToImage(byte[] bytes)
         {
             MemoryStream ms = new MemoryStream();
-            ms.Write(bytes, 0, Convert.ToInt32(bytes.Length));
+            ms.Write(bytes, 0, bytes.Length);
             Bitmap bitmap = new Bitmap(ms, false);
             ms.Dispose();
             return bitmap;
@@ -1205,9 +1205,7 @@ namespace PrintEngine.Model
                     {
 
                         // 11 is the length of "ClientCode=".
-                        string clientCode = item.Substring(11, (item.Length - 11));
-
-                        PrintEngineRuntime.ClientCode = clientCode;
+                        PrintEngineRuntime.ClientCode = item.Substring(11, (item.Length - 11));
                         
                     }
 
@@ -1919,8 +1917,7 @@ namespace PrintEngine.Model
             {
                 // The time is taken before opening, so it matches what CheckTemplateAlreadyOpen
                 // later compares against the disk.
-                DateTime lastModified = System.IO.File.GetLastWriteTime(iTemplate.FileName);
-                iTemplate.LastModifiedTemplateFileTS = lastModified;
+                iTemplate.LastModifiedTemplateFileTS = System.IO.File.GetLastWriteTime(iTemplate.FileName);
 
                 LogEntry logEntry = new LogEntry(LogEntryTypeEnum.print,
                                                           "Vorlage wird geöffnet" + iTemplate.FileName);
@@ -1944,8 +1941,7 @@ namespace PrintEngine.Model
                         try
                         {
 
-                            LabelFormatDocument currentBartenderLabelFormat = PrintEngineRuntime.CurrentBartenderEngine.Documents.Open(iTemplate.FileName);
-                            iTemplate.LabelFormat = currentBartenderLabelFormat;
+                            iTemplate.LabelFormat = PrintEngineRuntime.CurrentBartenderEngine.Documents.Open(iTemplate.FileName);
 
                         }
                         catch (Exception ex)
@@ -1964,8 +1960,7 @@ namespace PrintEngine.Model
                     case SoftwareEnum.Nicelabel:
                         try
                         {
-                         NiceLabel.SDK.ILabel currentNicelabelLabelFormat = PrintEngineRuntime.CurrentNicelabelEngine.OpenLabel ( iTemplate.FileName);
-                            iTemplate.NiceLabelTemplate = currentNicelabelLabelFormat;
+                            iTemplate.NiceLabelTemplate = PrintEngineRuntime.CurrentNicelabelEngine.OpenLabel ( iTemplate.FileName);
                         }
                         catch (Exception ex)
                         {
@@ -4396,8 +4391,7 @@ namespace PrintEngine.Model
                                                 responseLabelN.LabelfieldList.Add(labelfield);
                                             }
 
-                                            IF_Label responseLabelstructre = responseLabelN.GetInterfaceStructure;
-                                            string jsonStringN = JsonConvert.SerializeObject(responseLabelstructre);
+                                            string jsonStringN = JsonConvert.SerializeObject(responseLabelN.GetInterfaceStructure);
 
                                             System.IO.File.WriteAllText(jsonFileName, jsonStringN);
 

@@ -23,8 +23,7 @@ namespace PrintEngine.Model
         {
             get
             {
-                string tmpReturn = "ShiftX:" + this.ShiftX.ToString() + "mm ShiftY:" + this.ShiftY.ToString() + "mm";
-                return tmpReturn;
+                return "ShiftX:" + this.ShiftX.ToString() + "mm ShiftY:" + this.ShiftY.ToString() + "mm";
             }
         }
 

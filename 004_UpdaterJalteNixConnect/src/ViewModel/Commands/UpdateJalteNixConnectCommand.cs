@@ -101,8 +101,7 @@ namespace Updater_JalteNixConnect.ViewModel.Commands
                     (sender as BackgroundWorker).ReportProgress(100);
                     Thread.Sleep(1000);
                     Process proc = new Process();
-                    string executable = Environment.CurrentDirectory;
-                    proc.StartInfo.FileName = executable + @"//JalteNixConnect.exe";
+                    proc.StartInfo.FileName = executablePath;
                     proc.Start();
                     Environment.Exit(0);
                 }
