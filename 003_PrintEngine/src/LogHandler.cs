@@ -25,7 +25,7 @@ public class LogHandler
         // the throw below is never reached.
         try
         {
-            string lastEntry = "Starte Log" + Environment.NewLine;
+            string startEntry = "Starte Log" + Environment.NewLine;
             CurrentDayTS = DateTime.Now;
 
             string dayPart = CurrentDayTS.Day.ToString();
@@ -40,8 +40,8 @@ public class LogHandler
             string tmpFilePath = tmpPath + "/" + tmpFileName;
             this.CurrentLogFilePath = tmpFilePath;
 
-            Console.WriteLine(lastEntry);
-            File.AppendAllText(CurrentLogFilePath, lastEntry);
+            Console.WriteLine(startEntry);
+            File.AppendAllText(CurrentLogFilePath, startEntry);
 
 
         }
@@ -317,8 +317,8 @@ public class LogHandler
         // on the right.
         int tmpPadStringCount = (120 - tmpCharCount) / 2;
         int tmpPadTotalStringCount = tmpCharCount + tmpPadStringCount;
-        // A text longer than 120 characters makes the pad count negative; PadLeft then throws,
-        // because the total width falls below zero.
+        // A text longer than 120 characters makes the pad count negative; PadLeft and PadRight then
+        // leave it as it is, without stars.
         string tmpErrotText = iErrorText.PadLeft(tmpPadTotalStringCount, '*');
         tmpErrotText = tmpErrotText.PadRight(120, '*');
         tmpFatalReturnMessage = tmpFatalReturnMessage + tmpErrotText + Environment.NewLine;
@@ -364,7 +364,7 @@ public class LogHandler
         }
         else
         {
-            bool tmpFileIsOpen = true;
+            bool tmpWriteDone = true;
             int tmpAttempts = 0;
             // The write is retried while another writer holds the file, for about a second; a
             // file that stays locked leaves the entry only on the console.
@@ -375,15 +375,15 @@ public class LogHandler
                 try
                 {
                     File.AppendAllText(CurrentLogFilePath, tmpNextEntryString);
-                    tmpFileIsOpen = true;
+                    tmpWriteDone = true;
                 }
                 catch (Exception ex)
                 {
 
-                    tmpFileIsOpen = ++tmpAttempts >= 100;
+                    tmpWriteDone = ++tmpAttempts >= 100;
                     Thread.Sleep(10);
                 }
-            } while (tmpFileIsOpen == false);
+            } while (tmpWriteDone == false);
 
 
         }

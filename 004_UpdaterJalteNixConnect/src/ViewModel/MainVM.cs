@@ -19,10 +19,10 @@ namespace Updater_JalteNixConnect.ViewModel
 
 
 
-        public MainVM(MainWindow mainWindows)
+        public MainVM(MainWindow mainWindow)
         {
             UpdateJalteNixConnect = new UpdateJalteNixConnectCommand(this);
-            MainWindow = mainWindows;
+            MainWindow = mainWindow;
         }
 
         public UpdateJalteNixConnectCommand UpdateJalteNixConnect { get; set; }

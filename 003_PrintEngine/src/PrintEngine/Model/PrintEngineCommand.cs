@@ -92,33 +92,33 @@ namespace PrintEngine.Model
     {
         get
         {
-            string driverPath = "";
+            string driverName = "";
             switch (PrinterDriverEnum)
             {
                 case PrinterDriverEnum.ZD230_203dpi_ZPL:
-                    driverPath = "Zebra ZD230 (203 dpi) - ZPL";
+                    driverName = "Zebra ZD230 (203 dpi) - ZPL";
                     break;
 
                     case PrinterDriverEnum.ZQ510_203dpi_CPCL:
-                    driverPath = "Zebra ZQ510 - CPCL";
+                    driverName = "Zebra ZQ510 - CPCL";
                     break;
 
                 case PrinterDriverEnum.ZD500_203dpi_ZPL:
-                    driverPath = "Zebra ZD500R (203 dpi)";
+                    driverName = "Zebra ZD500R (203 dpi)";
                     break;
 
                 case PrinterDriverEnum.ZT410_300dpi_ZPL:
-                    driverPath = "Zebra ZT410R (300 dpi)";
+                    driverName = "Zebra ZT410R (300 dpi)";
                     break;
                     case PrinterDriverEnum.OKI_1050_PS:
-                    driverPath = "Pro1050 PS";
+                    driverName = "Pro1050 PS";
                     break;
                     case PrinterDriverEnum.REINER_JetStamp1025:
-                    driverPath = "REINER jetStamp 1025";
+                    driverName = "REINER jetStamp 1025";
                     break;
 
             }
-            return driverPath;   
+            return driverName;   
         }
     }
     /// <summary>

@@ -984,11 +984,11 @@ namespace PrintEngine.Model
 
                     if (!File.Exists(bartenderPath))
                     {
-                        LogEntry msgS4 = new Model.LogEntry(Model.LogEntryTypeEnum.system,
+                        LogEntry msgNotInstalled = new Model.LogEntry(Model.LogEntryTypeEnum.system,
                                                   "Fehler: Bartender konnte nicht gestartet werden" + Environment.NewLine + "Bitte prüfen Sie ob Bartender installiert ist. Pfad: " + bartenderPath +
                                                   Environment.NewLine + ex.Message);
 
-                        PrintEngineRuntime.LogHandler.AddLogEntry(msgS4);
+                        PrintEngineRuntime.LogHandler.AddLogEntry(msgNotInstalled);
                         PrintEngineRuntime.StartOutputError(PrintSoftwareSystemEnum.Bartender,
                                                             "Fehler: Bartender konnte nicht gestartet werden" + Environment.NewLine + "Bitte prüfen Sie ob Bartender installiert ist. Pfad: " + bartenderPath +
                                                   Environment.NewLine + ex.Message);
@@ -1052,11 +1052,11 @@ namespace PrintEngine.Model
 
                     if (!File.Exists(bartenderPath))
                     {
-                        LogEntry msgS4 = new Model.LogEntry(Model.LogEntryTypeEnum.system,
+                        LogEntry msgNotInstalled = new Model.LogEntry(Model.LogEntryTypeEnum.system,
                                                   "Fehler: Bartender konnte nicht gestartet werden" + Environment.NewLine + "Bitte prüfen Sie ob Bartender installiert ist. Pfad: " + bartenderPath +
                                                   Environment.NewLine + ex.Message);
 
-                        PrintEngineRuntime.LogHandler.AddLogEntry(msgS4);
+                        PrintEngineRuntime.LogHandler.AddLogEntry(msgNotInstalled);
                         PrintEngineRuntime.StartOutputError(PrintSoftwareSystemEnum.Bartender,
                                                             "Fehler: Bartender konnte nicht gestartet werden" + Environment.NewLine + "Bitte prüfen Sie ob Bartender installiert ist. Pfad: " + bartenderPath +
                                                   Environment.NewLine + ex.Message);
@@ -1338,9 +1338,9 @@ namespace PrintEngine.Model
                 // Every start-up exception is logged with a BarTender hint, whichever engine was
                 // selected. If LogHandler is not set yet, AddLogEntry throws a
                 // NullReferenceException out of Startup.
-                LogEntry msgN3 = new Model.LogEntry(Model.LogEntryTypeEnum.print,
+                LogEntry msgStartupError = new Model.LogEntry(Model.LogEntryTypeEnum.print,
                                                        "FEHLER: Bartenderinstallation überprüfen!" + Environment.NewLine + ex.Message);
-                PrintEngineRuntime.LogHandler.AddLogEntry(msgN3);
+                PrintEngineRuntime.LogHandler.AddLogEntry(msgStartupError);
                 // The 50 s pause keeps the process alive long enough for the failure to be read
                 // before it ends.
                 System.Threading.Thread.Sleep(50000);
@@ -2136,7 +2136,7 @@ namespace PrintEngine.Model
         }
 
         /// <summary>
-        /// the filepath is not the documentpath it is the caption
+        /// iFilePath is the template's full path; the cache is matched by file name only.
         /// </summary>
         /// <param name="iFilePath"></param>
         /// <returns></returns>
@@ -2171,24 +2171,24 @@ namespace PrintEngine.Model
 
                         //Wenn Datum passt dann Template
 
-                        Template  labelFormatDocumentToReturn = null;
+                        Template  cachedTemplate = null;
 
                         switch (PrintEngineRuntime.SoftwareEnum)
                         {
 
                             case SoftwareEnum.PrintTagDesign:
                                 
-                               labelFormatDocumentToReturn = PrintEngineRuntime.OpenTemplateList.GetTemplate(iFilePath);
+                               cachedTemplate = PrintEngineRuntime.OpenTemplateList.GetTemplate(iFilePath);
                             break;
 
                             case SoftwareEnum.Bartender:
 
                                 PrintEngineRuntime.CurrentBartenderHandler.CurrentBartenderLabelFormat  =  PrintEngineRuntime.GetLabelFormatDocument(iFilePath);
-                                labelFormatDocumentToReturn = PrintEngineRuntime.OpenTemplateList.GetTemplate( iFilePath);
+                                cachedTemplate = PrintEngineRuntime.OpenTemplateList.GetTemplate( iFilePath);
                                 break;
 
                             case SoftwareEnum.Nicelabel:
-                               labelFormatDocumentToReturn = PrintEngineRuntime.OpenTemplateList.GetTemplate(iFilePath);
+                               cachedTemplate = PrintEngineRuntime.OpenTemplateList.GetTemplate(iFilePath);
                                 break;
 
                             case SoftwareEnum.unspecific:
@@ -2198,7 +2198,7 @@ namespace PrintEngine.Model
 
                     }
                         
-                        return labelFormatDocumentToReturn;
+                        return cachedTemplate;
                         
 
 
@@ -2228,9 +2228,9 @@ namespace PrintEngine.Model
                                     // so the engine does not keep two copies of the same name.
                                     PrintEngineRuntime.RemoveOpenDocumentfromBartenderEngine(iFilePath);
 
-                                    LogEntry msgft = new Model.LogEntry(Model.LogEntryTypeEnum.print,
+                                    LogEntry msgReopen = new Model.LogEntry(Model.LogEntryTypeEnum.print,
                                                                "Vorlage wird ernuet geöffnet: " + iFilePath);
-                                    PrintEngineRuntime.LogHandler.AddLogEntry(msgft);
+                                    PrintEngineRuntime.LogHandler.AddLogEntry(msgReopen);
 
 
 
@@ -2265,9 +2265,9 @@ namespace PrintEngine.Model
 
                                     PrintEngineRuntime.RemoveOpenDocumentfromNicelabelEngine(iFilePath);
 
-                                    LogEntry msgft = new Model.LogEntry(Model.LogEntryTypeEnum.print,
+                                    LogEntry msgReopen = new Model.LogEntry(Model.LogEntryTypeEnum.print,
                                                                "Vorlage wird ernuet geöffnet: " + iFilePath);
-                                    PrintEngineRuntime.LogHandler.AddLogEntry(msgft);
+                                    PrintEngineRuntime.LogHandler.AddLogEntry(msgReopen);
                                     Template newTemplate = PrintEngineRuntime.AddAndLoadTemplate(item);
 
                                     NiceLabel.SDK.ILabel  reopenedLabel = PrintEngineRuntime.CurrentNicelabelEngine.OpenLabel( item.FileName);
@@ -2434,8 +2434,8 @@ namespace PrintEngine.Model
                 // The pattern is day_month_year_second_minute_second, with no hours. For example,
                 // 14:07:09 gives "..._09_07_09". Runs in different hours with the same minute and
                 // second share a name and overwrite each other.
-                string keepAliveFile = @"Startup_" + dtActual.ToString("dd_MM_yyyy_ss_mm_ss") + ".json";
-                string fileTosave = System.IO.Path.Combine(PrintEngineRuntime.BaseDirectoryStart, keepAliveFile);
+                string startupFile = @"Startup_" + dtActual.ToString("dd_MM_yyyy_ss_mm_ss") + ".json";
+                string fileTosave = System.IO.Path.Combine(PrintEngineRuntime.BaseDirectoryStart, startupFile);
 
 
                 int currentProcessID = Process.GetCurrentProcess().Id;
@@ -2493,8 +2493,8 @@ namespace PrintEngine.Model
 
                 PrintEngineRuntime.KeepAliveIsRunning = true;
 
-                string keepAliveFile = @"Startup_" + nowTS.ToString("dd_MM_yyyy_ss_mm_ss") + ".json";
-                string fileTosave = PrintEngineRuntime.BaseDirectoryStart + @"\" + keepAliveFile;
+                string startupFile = @"Startup_" + nowTS.ToString("dd_MM_yyyy_ss_mm_ss") + ".json";
+                string fileTosave = PrintEngineRuntime.BaseDirectoryStart + @"\" + startupFile;
 
 
                 int currentProcessID = Process.GetCurrentProcess().Id;
@@ -3408,9 +3408,9 @@ namespace PrintEngine.Model
                                                         errorString = messages.First().Text;
                                                     }
 
-                                                    LogEntry logEntryDebug = new LogEntry(LogEntryTypeEnum.print,
+                                                    LogEntry logEntryBartenderError = new LogEntry(LogEntryTypeEnum.print,
                                                                                     "Fehler(Bartender):" + errorString);
-                                                    PrintEngineRuntime.LogHandler.AddLogEntry(logEntryDebug);
+                                                    PrintEngineRuntime.LogHandler.AddLogEntry(logEntryBartenderError);
 
                                                 }
 
@@ -3599,22 +3599,22 @@ namespace PrintEngine.Model
 
                 // The command path is passed as the job name; 5000 is the wait time in
                 // milliseconds.
-                Seagull.BarTender.Print.Result queryResultnew = iBartendLabel.Print(iCommandPath, 5000, out messages);
+                Seagull.BarTender.Print.Result printResult = iBartendLabel.Print(iCommandPath, 5000, out messages);
 
-                if (queryResultnew == Seagull.BarTender.Print.Result.Success)
+                if (printResult == Seagull.BarTender.Print.Result.Success)
                 {
-                    LogEntry logEntry22 = new LogEntry(LogEntryTypeEnum.print,
+                    LogEntry logEntrySuccess = new LogEntry(LogEntryTypeEnum.print,
                                                      "Direkter Druck über Bartender erfolgreich durchgeführt");
-                    PrintEngineRuntime.LogHandler.AddLogEntry(logEntry22);
+                    PrintEngineRuntime.LogHandler.AddLogEntry(logEntrySuccess);
 
                     System.IO.File.Move(iCommandPath, iBasePathCommandBak + ifileNameCommand);
                 }
                 else
                 {
 
-                    LogEntry logEntry22 = new LogEntry(LogEntryTypeEnum.print,
+                    LogEntry logEntryCheckMessages = new LogEntry(LogEntryTypeEnum.print,
                                                     "Druck konnte eventuell nicht korrekt durchgeführt werden.. Meldungen werde ausgewertet... .");
-                    PrintEngineRuntime.LogHandler.AddLogEntry(logEntry22);
+                    PrintEngineRuntime.LogHandler.AddLogEntry(logEntryCheckMessages);
 
                     bool withErrors = false;
 
@@ -3622,18 +3622,18 @@ namespace PrintEngine.Model
                     {
                         if (item.Severity == Seagull.BarTender.Print.MessageSeverity.Error)
                         {
-                            LogEntry msgban = new Model.LogEntry(Model.LogEntryTypeEnum.print,
+                            LogEntry msgBartenderMessage = new Model.LogEntry(Model.LogEntryTypeEnum.print,
                                         "Bartendermeldung(" + item.Severity.ToString() + "): " + item.Text + "(" + item.ID.ToString() + ") - ");
-                            PrintEngineRuntime.LogHandler.AddLogEntry(msgban);
+                            PrintEngineRuntime.LogHandler.AddLogEntry(msgBartenderMessage);
                             withErrors = true;
                             System.IO.File.Move(iCommandPath, iBasePathCommandErr + ifileNameCommand);
 
                         }
                         else
                         {
-                            LogEntry msgban = new Model.LogEntry(Model.LogEntryTypeEnum.print,
+                            LogEntry msgBartenderMessage = new Model.LogEntry(Model.LogEntryTypeEnum.print,
                                       "Bartendermeldung(" + item.Severity.ToString() + "): " + item.Text + "(" + item.ID.ToString() + ") - ");
-                            PrintEngineRuntime.LogHandler.AddLogEntry(msgban);
+                            PrintEngineRuntime.LogHandler.AddLogEntry(msgBartenderMessage);
                         }
 
 
@@ -3735,8 +3735,8 @@ namespace PrintEngine.Model
 
                                 PrintEngineRuntime.LogHandler.AddLogEntry(logEntry2);
 
-                                // Both null-or-empty and existence are checked, because
-                                // File.Exists alone already returns false for null.
+                                // File.Exists alone already returns false for null or empty, so the
+                                // first test adds nothing.
                                 if (!string.IsNullOrEmpty(printEngineCommand.TemplateFile) && System.IO.File.Exists(printEngineCommand.TemplateFile))
                                 {
 
