@@ -780,14 +780,14 @@ namespace ElnoTra.KDC.SDK
         /// byte 0 holds indices 0..7. The camera engine uses 8 bytes, for indices 0..63. Any other
         /// engine type gets the 4-byte laser layout, for indices 0..31.
         /// </summary>
-        private byte[] GetCommandBytes(ScanEngineType modelID)
+        private byte[] GetCommandBytes(ScanEngineType engineType)
         {
-            byte[] bytAddressVals = null;
+            byte[] enableMask = null;
             try
             {
-                if (modelID == ScanEngineType.CAMERA)
+                if (engineType == ScanEngineType.CAMERA)
                 {
-                    bytAddressVals = new byte[8];
+                    enableMask = new byte[8];
                     foreach (KeyValuePair<BarcodeOptions, BarcodeOptionsIndexPosition> item in _barcodeOptIndex)
                     {
                         if (item.Value.Status)
@@ -802,7 +802,7 @@ namespace ElnoTra.KDC.SDK
 
                                 // The bits are OR-ed in, so several options that share a byte
                                 // combine instead of overwriting one another.
-                                bytAddressVals[k] |= (byte)((byte)1 << x);
+                                enableMask[k] |= (byte)((byte)1 << x);
                             }
                         }
                     }
@@ -810,7 +810,7 @@ namespace ElnoTra.KDC.SDK
                 else
                 {
                     // Every engine type other than CAMERA takes this laser path.
-                    bytAddressVals = new byte[4];
+                    enableMask = new byte[4];
                     foreach (KeyValuePair<BarcodeOptions, BarcodeOptionsIndexPosition> item in _barcodeOptIndex)
                     {
                         if (item.Value.Status)
@@ -820,7 +820,7 @@ namespace ElnoTra.KDC.SDK
                                 int k = item.Value.LaserModelIndex / 8;
                                 int x = item.Value.LaserModelIndex % 8;
 
-                                bytAddressVals[k] |= (byte)((byte)1 << x);
+                                enableMask[k] |= (byte)((byte)1 << x);
                             }
                         }
                     }
@@ -829,7 +829,7 @@ namespace ElnoTra.KDC.SDK
             catch { }
             // An index outside the array's range throws inside the loop. The catch then returns
             // the array with only the bits set before that point.
-            return bytAddressVals;
+            return enableMask;
         }
 
         /// <summary>
@@ -838,13 +838,13 @@ namespace ElnoTra.KDC.SDK
         /// example, camera index 0 alone gives "00000001#00000000", and laser index 2 alone gives
         /// "00000004".
         /// </summary>
-        internal string GetCommandBytesString(ScanEngineType modelID)
+        internal string GetCommandBytesString(ScanEngineType engineType)
         {
             string retVal = null;
             try
             {
-                byte[] value = GetCommandBytes(modelID);
-                // The layout is chosen by the array length rather than by modelID. An 8-byte array
+                byte[] value = GetCommandBytes(engineType);
+                // The layout is chosen by the array length rather than by engineType. An 8-byte array
                 // is the camera layout, and anything else is formatted as 4 bytes. An array
                 // shorter than 4 bytes makes ToString throw, and the method then returns null.
                 if (value.Length == 8)
@@ -880,7 +880,7 @@ namespace ElnoTra.KDC.SDK
         /// indices, and any other length with the laser indices; the choice depends only on the
         /// length.
         /// </summary>
-        internal void Initialize(byte[] value, ScanEngineType modelID)
+        internal void Initialize(byte[] value, ScanEngineType engineType)
         {
             // First disable all options
             DisableAll();
@@ -895,7 +895,7 @@ namespace ElnoTra.KDC.SDK
                     // 6, 5, 4. As a result, character i for i < 32 reads bit i % 8 of byte 3 - i /
                     // 8. For example, index 22 reads byte 1, bit 6, which is not the byte
                     // GetCommandBytes writes that index into.
-                    String strReanValue = _ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0'))
+                    String bitString = _ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0'))
                     + _ReverseString(Convert.ToString(value[2], 2).PadLeft(8, '0'))
                     + _ReverseString(Convert.ToString(value[1], 2).PadLeft(8, '0'))
                     + _ReverseString(Convert.ToString(value[0], 2).PadLeft(8, '0'))
@@ -910,7 +910,7 @@ namespace ElnoTra.KDC.SDK
                     {
                         // Options without a camera bit (-1) keep the off state set by DisableAll.
                         if (item.Value.CameraModelIndex >= 0)
-                            if (strReanValue[item.Value.CameraModelIndex] == '1')
+                            if (bitString[item.Value.CameraModelIndex] == '1')
                                 item.Value.Status = true;
                     }
                 }
@@ -918,7 +918,7 @@ namespace ElnoTra.KDC.SDK
                 {
                     // This builds the 32-character laser bit string. Character i reads bit i % 8
                     // of byte 3 - i / 8, so laser index 2 comes from byte 3, bit 2.
-                    String strReanValue = _ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0'))
+                    String bitString = _ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0'))
                     + _ReverseString(Convert.ToString(value[2], 2).PadLeft(8, '0'))
                     + _ReverseString(Convert.ToString(value[1], 2).PadLeft(8, '0'))
                     + _ReverseString(Convert.ToString(value[0], 2).PadLeft(8, '0'));
@@ -929,7 +929,7 @@ namespace ElnoTra.KDC.SDK
                     {
                         // Options without a laser bit (-1) keep the off state set by DisableAll.
                         if (item.Value.LaserModelIndex >= 0)
-                            if (strReanValue[item.Value.LaserModelIndex] == '1')
+                            if (bitString[item.Value.LaserModelIndex] == '1')
                                 item.Value.Status = true;
                     }
                 }

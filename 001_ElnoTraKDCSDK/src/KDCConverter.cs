@@ -117,7 +117,7 @@ namespace ElnoTra.KDC.SDK
             return new String(temp);
         }
 
-        private static TraceSource Trace = new TraceSource("ElnoTra.KDC.SDK");
+        private static TraceSource _traceSource = new TraceSource("ElnoTra.KDC.SDK");
 
         /// <summary>
         /// Convert byte array to int
@@ -148,12 +148,12 @@ namespace ElnoTra.KDC.SDK
                 }
                 else
                 {
-                    Trace.TraceEvent(TraceEventType.Error, 1, "{0:d} {0:T} : value to convert to Int32 is null.", DateTime.Now);
+                    _traceSource.TraceEvent(TraceEventType.Error, 1, "{0:d} {0:T} : value to convert to Int32 is null.", DateTime.Now);
                 }
             }
             catch (Exception ex)
             {
-                Trace.TraceEvent(TraceEventType.Error, 1, "{0:d} {0:T} : Exception in ToInt32 method : {1} ", DateTime.Now, ex.TargetSite);
+                _traceSource.TraceEvent(TraceEventType.Error, 1, "{0:d} {0:T} : Exception in ToInt32 method : {1} ", DateTime.Now, ex.TargetSite);
             }
             return result;
         }
@@ -177,9 +177,9 @@ namespace ElnoTra.KDC.SDK
         }
 
         /// <summary>
-        /// Convert hex String to byte array
+        /// Convert each character to one byte (its code value); no hex parsing
         /// </summary>
-        /// <param name="value">hex String</param>
+        /// <param name="value">String whose chars are all 255 or below</param>
         /// <returns>Byte array</returns>
         public static byte[] ToHexByteArray(string value)
         {

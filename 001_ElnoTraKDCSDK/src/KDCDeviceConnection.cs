@@ -340,7 +340,7 @@ namespace ElnoTra.KDC.SDK
         /// <summary>
         /// Update serial port data received event handler
         /// </summary>
-        /// <param name="sender">SeripPort object</param>
+        /// <param name="sender">SerialPort object</param>
         /// <param name="e">NOT USED</param>
         private void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e)
         {

@@ -339,7 +339,7 @@ namespace ElnoTra.KDC.SDK
             {
                 if (_wedgedData.dataType == WedgeDataType.MSR)
                 {
-                    bool bEncryptionSuccess = false;
+                    bool bDecryptionSuccess = false;
                     string data = String.Empty;
                     if (_wedgedData.isEncrypted && _isDecryptEnabled)
                     {
@@ -353,19 +353,19 @@ namespace ElnoTra.KDC.SDK
                                 if (idxMSRSuffix > -1) data = data.Substring(0, idxMSRSuffix);
                                 _wedgedData.msrRawData = bData;
                                 _wedgedData.msrData = data;
-                                bEncryptionSuccess = true;
+                                bDecryptionSuccess = true;
                             }
                         }
                     }
 
-                    if (!bEncryptionSuccess)
+                    if (!bDecryptionSuccess)
                     {
                         _wedgedData.msrRawData = _wedgedData.rawData;
                         _wedgedData.msrData = _wedgedData.data;
                         data = _wedgedData.data;
                     }
 
-                    if (!_wedgedData.isEncrypted || (_wedgedData.isEncrypted & bEncryptionSuccess))
+                    if (!_wedgedData.isEncrypted || (_wedgedData.isEncrypted & bDecryptionSuccess))
                     {
                         int indexFirst = 0;
                         int indexLast = 0;
@@ -1029,16 +1029,16 @@ namespace ElnoTra.KDC.SDK
 
         public bool IsBeepSoundEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_BEEPER_SETTING
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public bool EnableBeepOnScan(bool enable)
@@ -1056,16 +1056,16 @@ namespace ElnoTra.KDC.SDK
 
         public bool IsBeepOnScanEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_BEEPER_ON_SCAN
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public bool EnableVibrator(bool enable)
@@ -1083,16 +1083,16 @@ namespace ElnoTra.KDC.SDK
 
         public bool IsVibratorEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_VIBRATOR
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public void EnablePortConnectionStatusMessage(bool connectionMessage)
@@ -1110,30 +1110,30 @@ namespace ElnoTra.KDC.SDK
         }
         public bool IsiOSAuthenticationChipInstalled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_iOS_AUTHENTICATIONCHIP_STATUS
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public bool IsMfiModeSupported()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_MFI_MODE_SUPPORTED_STATUS
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public void EnableMFiMode(bool mFiEnable)
@@ -1147,16 +1147,16 @@ namespace ElnoTra.KDC.SDK
 
         public bool ISMFiModeEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_MFI_STATUS
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public int GetCurrentDBMemorySize()
@@ -1214,16 +1214,16 @@ namespace ElnoTra.KDC.SDK
 
         public bool IsKeypadEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.IS_KEYPAD_ENABLED
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public void EnableDateTimeChange(bool enableTimeChange)
@@ -1277,16 +1277,16 @@ namespace ElnoTra.KDC.SDK
 
         public bool IsHHPMenuBarcodeStateEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_HHP_MENU_BARCODE_MODE
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)HHPMenuBarcodeState.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)HHPMenuBarcodeState.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public bool IsMenuBarcodeStateEnabled()
@@ -1296,16 +1296,16 @@ namespace ElnoTra.KDC.SDK
 
         public int GetHibernationTimeout()
         {
-            int sizeHibernation = 0;
+            int hibernationTimeout = 0;
             KDCCommandResult result = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_HIBERNATION_TIMEOUT
             });
             if (result != null && result.Status)
             {
-                sizeHibernation = KDCConverter.ToInt32(result.RawResult);
+                hibernationTimeout = KDCConverter.ToInt32(result.RawResult);
             }
-            return sizeHibernation;
+            return hibernationTimeout;
         }
 
         public bool SetHibernationTimeout(int timeout)
@@ -1323,30 +1323,30 @@ namespace ElnoTra.KDC.SDK
 
         public int GetExtendedBatteryLevel()
         {
-            int battVolume = 0;
+            int batteryLevel = 0;
             KDCCommandResult result = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_EXTENDED_BATTERY_LEVEL
             });
             if (result != null && result.Status)
             {
-                battVolume = KDCConverter.ToInt32(result.RawResult);
+                batteryLevel = KDCConverter.ToInt32(result.RawResult);
             }
-            return battVolume;
+            return batteryLevel;
         }
 
         public bool IsImmediateSleepAfterScanEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_IMMEDIATE_SLEEP_AFTER_SCAN
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public bool EnableImmediateSleepAfterScan(bool enable)
@@ -1364,16 +1364,16 @@ namespace ElnoTra.KDC.SDK
 
         public bool IsLowBatteryPowerOffEnabled()
         {
-            bool result = false;
-            KDCCommandResult state = ExecCommand(new KDCCommand()
+            bool isEnabled = false;
+            KDCCommandResult cmdResult = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_LOW_BATTERY_POWER_OFF_ENABLE
             });
-            if (state != null && state.Status)
+            if (cmdResult != null && cmdResult.Status)
             {
-                result = KDCConverter.ToInt32(state.RawResult) == (int)OnOffStatus.ON;
+                isEnabled = KDCConverter.ToInt32(cmdResult.RawResult) == (int)OnOffStatus.ON;
             }
-            return result;
+            return isEnabled;
         }
 
         public bool EnableLowBatteryPowerOff(bool enable)

@@ -30,28 +30,28 @@ namespace ElnoTra.KDC.SDK
                     return result;
                 }
 
-                // The opcode is sent as a 2-byte array built from the decimal command number; the
+                // The opcode is sent as a 2-byte array built from the command code; the
                 // terminal reads the command from those two bytes, not from the method name.
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(17962)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_EMV_CARD_OPTIONS)));
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     // CheckAndSetResultCode reads the status from the raw response. The payload is
                     // only parsed when that status is 0.
-                    CheckAndSetResultCode(result, kposResult.RawResult);
+                    CheckAndSetResultCode(result, kposResponse.RawResult);
                     if (result.GetResultCode() == 0)
                     {
                         // The length guard uses UHF_MAX_SLOT_NUM_RANGE instead of a literal.
                         // Offset 12 must fall inside it or the index below throws and ends up as
                         // code 4.
-                        if (kposResult.RawResult.Length >= UHF_MAX_SLOT_NUM_RANGE)
+                        if (kposResponse.RawResult.Length >= UHF_MAX_SLOT_NUM_RANGE)
                         {
                             // Response payloads in this file start at offset 12. The bytes before
                             // that hold header and status, which CheckAndSetResultCode has already
                             // consumed.
-                            int offset = 12;
+                            int offset = (int)POSOffset.DataField;
 
-                            byte fallbackContition = kposResult.RawResult[offset++];
+                            byte fallbackContition = kposResponse.RawResult[offset++];
 
                             result.SetFallbackCondition(fallbackContition);
                         }
@@ -97,18 +97,18 @@ namespace ElnoTra.KDC.SDK
                     return result;
                 }
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(17963)));
-                if (kposResult != null)
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_HARDWARE_MODEL_NUMBER)));
+                if (kposResponse != null)
                 {
-                    CheckAndSetResultCode(result, kposResult.RawResult);
+                    CheckAndSetResultCode(result, kposResponse.RawResult);
                     if (result.GetResultCode() == 0)
                     {
                         // 30 bytes covers the 12-byte header, the 16-byte field at offset 12, and
                         // two trailing bytes.
-                        if (kposResult.RawResult.Length >= 30)
+                        if (kposResponse.RawResult.Length >= 30)
                         {
                             byte[] hardwareModelNumberBytes = new byte[16];
-                            Buffer.BlockCopy(kposResult.RawResult, 12, hardwareModelNumberBytes, 0, hardwareModelNumberBytes.Length);
+                            Buffer.BlockCopy(kposResponse.RawResult, (int)POSOffset.DataField, hardwareModelNumberBytes, 0, hardwareModelNumberBytes.Length);
 
                             result.SetHardwareModelNumber(hardwareModelNumberBytes);
                         }
@@ -151,14 +151,14 @@ namespace ElnoTra.KDC.SDK
                 // Every command is refused with 3 while the device is in COMMAND_STATE. The
                 // argument checks above run first, so bad input reports 514 even in that state.
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(17964), encryptionSeed));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_SET_ENCRYPT_SEED_DATA), encryptionSeed));
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -218,12 +218,12 @@ namespace ElnoTra.KDC.SDK
                 dateTimeStringBytes[4] = (byte)(dateTime.Minute);
                 dateTimeStringBytes[5] = (byte)(dateTime.Second);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(17965), dateTimeStringBytes));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_SET_DATE_TIME), dateTimeStringBytes));
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -280,12 +280,12 @@ namespace ElnoTra.KDC.SDK
                 pos = bytePositionIndex++;
                 dateTimeStringBytes[pos] = (byte)(datetimeNow.Second & 0xff);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(17965), dateTimeStringBytes));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_SET_DATE_TIME), dateTimeStringBytes));
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -316,26 +316,26 @@ namespace ElnoTra.KDC.SDK
                     return result;
                 }
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(17966)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_DATE_TIME)));
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
-                    CheckAndSetResultCode(result, kposResult.RawResult);
+                    CheckAndSetResultCode(result, kposResponse.RawResult);
                     if (result.GetResultCode() == 0)
                     {
                         // 20 bytes covers the 12-byte header, the six date fields at offsets
                         // 12–17, and two trailing bytes.
-                        if (kposResult.RawResult.Length >= 20)
+                        if (kposResponse.RawResult.Length >= 20)
                         {
                             const int firstYear = 2000;
-                            int offset = 12;
+                            int offset = (int)POSOffset.DataField;
 
-                            int year = kposResult.RawResult[offset++] + firstYear;
-                            int month = kposResult.RawResult[offset++];
-                            int day = kposResult.RawResult[offset++];
-                            int hour = kposResult.RawResult[offset++];
-                            int minute = kposResult.RawResult[offset++];
-                            int second = kposResult.RawResult[offset++];
+                            int year = kposResponse.RawResult[offset++] + firstYear;
+                            int month = kposResponse.RawResult[offset++];
+                            int day = kposResponse.RawResult[offset++];
+                            int hour = kposResponse.RawResult[offset++];
+                            int minute = kposResponse.RawResult[offset++];
+                            int second = kposResponse.RawResult[offset++];
 
                             // Out-of-range fields from the terminal are forced to the lowest valid
                             // value so the DateTime constructor does not throw. A day such as 31
@@ -396,20 +396,20 @@ namespace ElnoTra.KDC.SDK
                     return result;
                 }
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(17967)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_KCVS_KICC)));
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
-                    CheckAndSetResultCode(result, kposResult.RawResult);
+                    CheckAndSetResultCode(result, kposResponse.RawResult);
                     if (result.GetResultCode() == 0)
                     {
                         // The check is only against UHF_MAX_SLOT_NUM_RANGE, not count × 8. A count
                         // larger than the buffer holds throws inside the loop and is reported as
                         // 4.
-                        if (kposResult.RawResult.Length >= UHF_MAX_SLOT_NUM_RANGE)
+                        if (kposResponse.RawResult.Length >= UHF_MAX_SLOT_NUM_RANGE)
                         {
-                            int offset = 12;
-                            int kcvCount = kposResult.RawResult[offset++];
+                            int offset = (int)POSOffset.DataField;
+                            int kcvCount = kposResponse.RawResult[offset++];
 
                             // A count of zero counts as failure (4) instead of an empty array.
                             if (kcvCount > 0)
@@ -418,17 +418,17 @@ namespace ElnoTra.KDC.SDK
                                 for (int i = 0; i < kcvCount; i++)
                                 {
                                     kcvs[i] = new KPOSKCV();
-                                    kcvs[i].SlotNumber = kposResult.RawResult[offset++];
+                                    kcvs[i].SlotNumber = kposResponse.RawResult[offset++];
 
                                     byte[] vanCodeBytes = new byte[4];
-                                    Buffer.BlockCopy(kposResult.RawResult, offset, vanCodeBytes, 0, vanCodeBytes.Length);
+                                    Buffer.BlockCopy(kposResponse.RawResult, offset, vanCodeBytes, 0, vanCodeBytes.Length);
                                     // The 4 VAN bytes are decoded as UTF-8 as they are, so any
                                     // padding bytes stay in the string.
                                     kcvs[i].VANCode = System.Text.Encoding.UTF8.GetString(vanCodeBytes);
                                     offset += vanCodeBytes.Length;
 
                                     kcvs[i].KCVValue = new byte[3];
-                                    Buffer.BlockCopy(kposResult.RawResult, offset, kcvs[i].KCVValue, 0, kcvs[i].KCVValue.Length);
+                                    Buffer.BlockCopy(kposResponse.RawResult, offset, kcvs[i].KCVValue, 0, kcvs[i].KCVValue.Length);
                                     offset += kcvs[i].KCVValue.Length;
                                 }
 
@@ -468,12 +468,12 @@ namespace ElnoTra.KDC.SDK
                 byte[] targetBytes = new byte[1];
                 targetBytes[0] = (byte)(target & 0xff);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18177), targetBytes));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_BEGIN_RKL_MODE), targetBytes));
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -493,17 +493,17 @@ namespace ElnoTra.KDC.SDK
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18178)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_END_RKL_MODE)));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -538,25 +538,25 @@ namespace ElnoTra.KDC.SDK
 
             try
             {
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18179)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_KDC_SN_SIGN)));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
-                    CheckAndSetResultCode(result, kposResult.RawResult);
+                    CheckAndSetResultCode(result, kposResponse.RawResult);
                     if (result.GetResultCode() == 0)
                     {
                         // 530 = 12-byte header + 6-byte serial number at offset 12 + 512-byte
                         // signature at offset 18.
-                        if (kposResult.RawResult.Length >= 530)
+                        if (kposResponse.RawResult.Length >= 530)
                         {
                             byte[] body;
                             
                             body = new byte[6];
-                            Buffer.BlockCopy(kposResult.RawResult, 12, body, 0, body.Length);
+                            Buffer.BlockCopy(kposResponse.RawResult, (int)POSOffset.DataField, body, 0, body.Length);
                             result.SetRKLSerialNumber(body);
 
                             body = new byte[512];
-                            Buffer.BlockCopy(kposResult.RawResult, 18, body, 0, body.Length);
+                            Buffer.BlockCopy(kposResponse.RawResult, 18, body, 0, body.Length);
                             result.SetRKLSerialNumberSignature(body);
                         }
                         else
@@ -596,25 +596,25 @@ namespace ElnoTra.KDC.SDK
 
             try
             {
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18180)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_KDC_PK_SIGN)));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
-                    CheckAndSetResultCode(result, kposResult.RawResult);
+                    CheckAndSetResultCode(result, kposResponse.RawResult);
                     if (result.GetResultCode() == 0)
                     {
                         // 526 = 12 + 2 + 512 is the minimum with an empty key. A longer key needs
                         // a longer response, or the signature copy throws and ends up as code 4.
-                        if (kposResult.RawResult.Length >= 526)
+                        if (kposResponse.RawResult.Length >= 526)
                         {
-                            int offset = 12;
+                            int offset = (int)POSOffset.DataField;
 
                             byte[] publicKeyLengthBuffer = new byte[2];
                             // The two length bytes are written in reverse order before
                             // BitConverter, which turns the big-endian wire value into a
                             // little-endian host value. For example, 0x01,0x0E gives 270.
-                            publicKeyLengthBuffer[1] = kposResult.RawResult[offset++];
-                            publicKeyLengthBuffer[0] = kposResult.RawResult[offset++];
+                            publicKeyLengthBuffer[1] = kposResponse.RawResult[offset++];
+                            publicKeyLengthBuffer[0] = kposResponse.RawResult[offset++];
                             Int16 publicKeyLength = System.BitConverter.ToInt16(publicKeyLengthBuffer, 0);
 
                             byte[] body;
@@ -624,14 +624,14 @@ namespace ElnoTra.KDC.SDK
                             if (publicKeyLength > 0)
                             {
                                 body = new byte[publicKeyLength];
-                                Buffer.BlockCopy(kposResult.RawResult, offset, body, 0, body.Length);
+                                Buffer.BlockCopy(kposResponse.RawResult, offset, body, 0, body.Length);
                                 result.SetKDCPublicKey(body);
 
                                 offset += publicKeyLength;
                             }
 
                             body = new byte[512];
-                            Buffer.BlockCopy(kposResult.RawResult, offset, body, 0, body.Length);
+                            Buffer.BlockCopy(kposResponse.RawResult, offset, body, 0, body.Length);
                             result.SetKDCPublicKeySignature(body);
                         }
                         else
@@ -695,12 +695,12 @@ namespace ElnoTra.KDC.SDK
 
                 Buffer.BlockCopy(hexSignature, 0, hexBody, offset, hexSignature.Length);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18181), hexBody));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_LOAD_HSM_PK_SIGN), hexBody));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -731,18 +731,18 @@ namespace ElnoTra.KDC.SDK
 
             try
             {
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18182)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_KDC_RANDOM_NUMBER)));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
-                    CheckAndSetResultCode(result, kposResult.RawResult);
+                    CheckAndSetResultCode(result, kposResponse.RawResult);
                     if (result.GetResultCode() == 0)
                     {
                         // 18 = 12-byte header + 6 random bytes at offset 12.
-                        if (kposResult.RawResult.Length >= 18)
+                        if (kposResponse.RawResult.Length >= 18)
                         {
                             byte[] body = new byte[6];
-                            Buffer.BlockCopy(kposResult.RawResult, 12, body, 0, body.Length);
+                            Buffer.BlockCopy(kposResponse.RawResult, (int)POSOffset.DataField, body, 0, body.Length);
                             
                             result.SetRandomNumber(body);
                         }
@@ -792,12 +792,12 @@ namespace ElnoTra.KDC.SDK
 
                 Buffer.BlockCopy(ksn, 0, body, offset, ksn.Length);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18183), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_LOAD_DUKPT_KEY_RSA), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -836,12 +836,12 @@ namespace ElnoTra.KDC.SDK
 
                 Buffer.BlockCopy(encryptedKey, 0, body, offset, encryptedKey.Length);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(18184), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_LOAD_FIXED_KEY_RSA), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -875,12 +875,12 @@ namespace ElnoTra.KDC.SDK
                 body[2] = (byte)((timeout >> 8) & 0xff);
                 body[3] = (byte)(timeout & 0xff);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20483), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_READ_CARD), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -908,12 +908,12 @@ namespace ElnoTra.KDC.SDK
                 byte[] body = new byte[1];
                 body[0] = (byte)(target & 0xff);
                 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20484), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_CANCEL_READ_CARD), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -984,12 +984,12 @@ namespace ElnoTra.KDC.SDK
                     Buffer.BlockCopy(panBytes, 0, body, 5, panBytes.Length);
                 }
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20485), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_ENTER_PIN), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1009,17 +1009,17 @@ namespace ElnoTra.KDC.SDK
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20486)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_CANCEL_ENTER_PIN)));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1048,12 +1048,12 @@ namespace ElnoTra.KDC.SDK
                 body[0] = (byte)((timeout >> 8) & 0xff);
                 body[1] = (byte)(timeout & 0xff);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20487), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_CAPTURE_SIGNATURE), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1115,13 +1115,13 @@ namespace ElnoTra.KDC.SDK
                 body[pos++] = (byte)(additionalOperation & 0xff);
 
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20489), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_SELECT_APP_AND_INITIATE_EMV_TRANSACTION), body));
                 
 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1174,12 +1174,12 @@ namespace ElnoTra.KDC.SDK
 
 
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20490), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_REPLY_EMV_TRANSACTION), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1232,12 +1232,12 @@ namespace ElnoTra.KDC.SDK
 
 
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20491), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_READ_EMV_CONTACTLESS_CARD), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1301,12 +1301,12 @@ namespace ElnoTra.KDC.SDK
                     }
                 }
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20491), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_READ_EMV_CONTACTLESS_CARD), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1326,17 +1326,17 @@ namespace ElnoTra.KDC.SDK
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
                 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20493)));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_STOP_EMV_CONTACTLESS_TRANSACTION)));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1364,12 +1364,12 @@ namespace ElnoTra.KDC.SDK
                 byte[] body = new byte[1];
                 body[0] = (byte)(aidIndex & 0xff);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20494), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_SELECT_EMV_APPLICATION), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1429,12 +1429,12 @@ namespace ElnoTra.KDC.SDK
                 body[pos++] = (byte)(additionalOperation & 0xff);
 
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20495), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_INITIATE_EMV_TRANSACTION), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1466,12 +1466,12 @@ namespace ElnoTra.KDC.SDK
                 // The flag is inverted on the wire: true is sent as 0x00 and false as 0x01.
                 body[2] = (byte)(pinFlag ? 0x00 : 0x01);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20497), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_READ_IC_CASH), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }
@@ -1500,12 +1500,12 @@ namespace ElnoTra.KDC.SDK
                 
                 body[0] = (byte)(accIndex & 0xff);
 
-                KPOSResponse kposResult = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(20498), body));
+                KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_SELECT_IC_CASH_ACCOUNT), body));
                 
-                if (kposResult != null)
+                if (kposResponse != null)
                 {
                     KPOSResult rslt = new KPOSResult();
-                    CheckAndSetResultCode(rslt, kposResult.RawResult);
+                    CheckAndSetResultCode(rslt, kposResponse.RawResult);
 
                     result = rslt.GetResultCode();
                 }

@@ -371,13 +371,11 @@ namespace ElnoTra.KDC.SDK
                             return result;
                         }
 
-                        // The locale byte is read at a fixed offset of 12 rather than at
-                        // POSOffset.DataField. Both have to be kept in step if the response layout
-                        // changes.
-                        int nDataOffset = 12;
+                        // The locale byte is the first byte of the data field.
+                        int nDataOffset = (int)POSOffset.DataField;
                         byte data = dataBuf[nDataOffset++];
 
-                        (result as KPOSResult).SetSupportedLocales(data);
+                        result.SetSupportedLocales(data);
                     }
                 }
             }
@@ -835,7 +833,7 @@ namespace ElnoTra.KDC.SDK
                 Buffer.BlockCopy(bLine3, 0, param, nIndex, bLine3.Length);
                 nIndex += nMaxLineTextSize;
                 param[nIndex++] = (byte)(firstItemLineNumber & 0xff);
-                param[nIndex++] = (byte)((items.Length > 8 ? 8 : items.Length) & 0xff);
+                param[nIndex++] = (byte)((items.Length > KPOSConstants.MAX_ITEM_COUNT ? KPOSConstants.MAX_ITEM_COUNT : items.Length) & 0xff);
 
                 int TotalItemNumInCommand = 0;
                 foreach (string item in items)

@@ -1015,7 +1015,7 @@ namespace ElnoTra.KDC.SDK
         private bool GetCommandResponse(KDCCommand cmd)
         {
             int i = 0;
-            bool isDownloadCommand = _isDownloadCommand(cmd);
+            bool isDownloadCommand = IsDownloadCommand(cmd);
 
             // Polls at most 10 times with 10 ms between checks, so it waits about 100 ms before
             // reporting no response.
@@ -1041,7 +1041,7 @@ namespace ElnoTra.KDC.SDK
             return false;
         }
 
-        private bool _isDownloadCommand(KDCCommand cmd)
+        private bool IsDownloadCommand(KDCCommand cmd)
         {
             // Only the command "P" counts as a download command.
             if (String.Equals(cmd.Command, "P")) return true;

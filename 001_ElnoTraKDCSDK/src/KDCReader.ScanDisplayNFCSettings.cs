@@ -27,14 +27,14 @@ namespace ElnoTra.KDC.SDK
             var startingPositionResult = ExecCommand(new KDCCommand { Command = CMD.GET_PARTIAL_DATA_START_POSITION });
             if (startingPositionResult != null && startingPositionResult.Status && startingPositionResult.RawResult != null)
             {
-                var dataLength = ExecCommand(new KDCCommand { Command = CMD.GET_PARTIAL_DATA_LENGTH });
-                if (dataLength != null && dataLength.Status && dataLength.RawResult != null)
+                var dataLengthResult = ExecCommand(new KDCCommand { Command = CMD.GET_PARTIAL_DATA_LENGTH });
+                if (dataLengthResult != null && dataLengthResult.Status && dataLengthResult.RawResult != null)
                 {
                     var dataActionResult = ExecCommand(new KDCCommand { Command = CMD.GET_PARTIAL_DATA_ACTION });
                     if (dataActionResult != null && dataActionResult.Status && dataActionResult.RawResult != null)
                     {
                         partialDataOptions.StartingPosition = KDCConverter.ToInt32(startingPositionResult.RawResult);
-                        partialDataOptions.Length = KDCConverter.ToInt32(dataLength.RawResult);
+                        partialDataOptions.Length = KDCConverter.ToInt32(dataLengthResult.RawResult);
                         partialDataOptions.DataAction = (PartialDataAction)KDCConverter.ToInt32(dataActionResult.RawResult);
                     }
                 }
@@ -637,7 +637,7 @@ namespace ElnoTra.KDC.SDK
         {
             // The message text ends with carriage return 0x0D. Text that already contains a 0x0D
             // would cut the message short at that point.
-            var cmdResult = ExecCommand(new KDCCommand { Command = CMD.SET_DISPLAY_MESSAGE, Param = messageToDisplay + Convert.ToChar(0x0D) });
+            var cmdResult = ExecCommand(new KDCCommand { Command = CMD.SET_DISPLAY_MESSAGE, Param = messageToDisplay + RETURN_CHAR });
         }
 
         public void EnableMessageTextAttribute(Boolean textAttribute)
@@ -890,9 +890,9 @@ namespace ElnoTra.KDC.SDK
             // For example, 8 bytes give "8#..." and 26 bytes give "1A#...". Bytes that are not
             // valid UTF-8 do not survive this decoding unchanged. nfcDataLength is sent as given
             // and is not checked against nfcData.Length.
-            var sbCmd = nfcDataLength.ToString("X").ToString() + "#" + Encoding.UTF8.GetString(nfcData);
+            var param = nfcDataLength.ToString("X") + "#" + Encoding.UTF8.GetString(nfcData);
 
-            var cmdResult = ExecCommand(new KDCCommand { Command = CMD.SET_NFC_DATA_INTO_TAG, Param = sbCmd });
+            var cmdResult = ExecCommand(new KDCCommand { Command = CMD.SET_NFC_DATA_INTO_TAG, Param = param });
             return (cmdResult != null) ? cmdResult.Status : false;
         }
 

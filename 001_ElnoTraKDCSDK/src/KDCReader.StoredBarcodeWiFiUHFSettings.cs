@@ -989,15 +989,15 @@ namespace ElnoTra.KDC.SDK
         {
             if (!this.IsUHFSupported())
                 return false;
-            bool single = false;
+            bool multiple = false;
 
             KDCCommandResult commandResult = this.ExecCommand(new KDCCommand { Command = CMD.GET_UHF_OPERATION_MODE });
 
             if (commandResult != null && commandResult.Status == true)
             {
-                single = KDCConverter.ToInt32(commandResult.RawResult) == 1 ? true : false;
+                multiple = KDCConverter.ToInt32(commandResult.RawResult) == (int)UHFReadTagMode.MULTIPLE ? true : false;
             }
-            return single;
+            return multiple;
         }
 
         public bool EnableUHFMultipleRead()

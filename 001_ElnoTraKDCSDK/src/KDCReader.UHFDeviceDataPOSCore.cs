@@ -399,8 +399,7 @@ namespace ElnoTra.KDC.SDK
         /// <summary>
         ///  sands the information to KDCRD2D.
         /// </summary>
-        /// <param name="data">Data that defined in class BluetoothNetwork
-        /// <see cref="BluetoothNetwork"/></param>
+        /// <param name="data">Bluetooth information bytes to send</param>
         public void SetBluetoothInformation(Byte[] data)
         {
             var ordCmdBytes = new List<byte>(data);
@@ -1069,11 +1068,11 @@ namespace ElnoTra.KDC.SDK
                 // A response is taken only if the receive state machine stored a complete frame of
                 // at least 14 bytes during the write. A frame that fails validation yields null,
                 // not a partial response.
-                if (_ResponseDataLength >= 14)
+                if (_posResponseDataLength >= 14)
                 {
                     result = new KPOSResponse(command);
-                    result.RawResult = new byte[_ResponseDataLength];
-                    Buffer.BlockCopy(_ResponseData, 0, result.RawResult, 0, (int)_ResponseDataLength);
+                    result.RawResult = new byte[_posResponseDataLength];
+                    Buffer.BlockCopy(_posResponseData, 0, result.RawResult, 0, _posResponseDataLength);
 
                     //if the resonse is not valid, set result = null for debugging purpose
                     if (!result.IsValid()) result = null;
@@ -1108,11 +1107,11 @@ namespace ElnoTra.KDC.SDK
                 // 0).
                 if (i % 50 == 0)
                 {
-                    _isWackUpAckReceived = false;
+                    _isWakeUpAckReceived = false;
                     _portConnection.Write(wakeupCmd.GetCommandBytes(), false);
                 }
                 Thread.Sleep(10);
-                if (_isWackUpAckReceived)
+                if (_isWakeUpAckReceived)
                 {
                     break;
                 }
@@ -1120,7 +1119,7 @@ namespace ElnoTra.KDC.SDK
             // The flag is cleared on every exit so that later 0x40 bytes are not taken as
             // acknowledges outside a wakeup.
             _isWakeUpCommand = false;
-            return _isWackUpAckReceived;
+            return _isWakeUpAckReceived;
         }
 
         /// <summary>
@@ -1143,9 +1142,9 @@ namespace ElnoTra.KDC.SDK
                 }
                 else if (b == 0x40)
                 {
-                    if (_isWakeUpCommand) _isWackUpAckReceived = true;
+                    if (_isWakeUpCommand) _isWakeUpAckReceived = true;
                 }
-                _RxBufferLength = 0;
+                _posFrameLength = 0;
             }
             else if (_rxBufferPtr == 1)
             {
@@ -1157,7 +1156,7 @@ namespace ElnoTra.KDC.SDK
                     case 0x53:
                         ChangeDeviceState(States.COMMAND_STATE);
                         _rxBuffer[_rxBufferPtr++] = b;
-                        _ResponseDataLength = 0;
+                        _posResponseDataLength = 0;
                         break;
                     case 0x45:
                         ChangeDeviceState(States.POS_EVENT_STATE);
@@ -1166,8 +1165,8 @@ namespace ElnoTra.KDC.SDK
                         break;
                     default:
                         _rxBufferPtr = 0;
-                        _RxBufferLength = 0;
-                        _ResponseDataLength = 0;
+                        _posFrameLength = 0;
+                        _posResponseDataLength = 0;
                         KPOSData._EventDataLength = 0;
                         break;
                 }
@@ -1187,20 +1186,20 @@ namespace ElnoTra.KDC.SDK
                                 // the bytes are swapped before BitConverter, which reads
                                 // little-endian on the platform. For example, 00 18 gives 0x0018 =
                                 // 24 bytes, the whole frame including header and checksum.
-                                const int lenLsbIndex = 2;
+                                const int lenMsbIndex = 2;
                                 //it seems bit convert endian here
                                 var tempBytes = new byte[2];
-                                tempBytes[1] = _rxBuffer[lenLsbIndex];
-                                tempBytes[0] = _rxBuffer[lenLsbIndex + 1];
-                                _RxBufferLength = BitConverter.ToInt16(tempBytes, 0);
+                                tempBytes[1] = _rxBuffer[lenMsbIndex];
+                                tempBytes[0] = _rxBuffer[lenMsbIndex + 1];
+                                _posFrameLength = BitConverter.ToInt16(tempBytes, 0);
                                 // A length under 14 cannot hold the fixed header, so the frame is
                                 // discarded and the waiting command is marked failed instead of
                                 // being left to time out.
-                                if (_RxBufferLength < 14)
+                                if (_posFrameLength < 14)
                                 {
                                     _rxBufferPtr = 0;
-                                    _RxBufferLength = 0;
-                                    _ResponseDataLength = 0;
+                                    _posFrameLength = 0;
+                                    _posResponseDataLength = 0;
                                     ChangeDeviceState(States.COMMAND_FAILED);
                                 }
                                 break;
@@ -1209,13 +1208,13 @@ namespace ElnoTra.KDC.SDK
                                 // declared length. It is then copied out for ExecCommand_POS, and
                                 // the pointer returns to 0 before the state changes, so the next
                                 // byte starts a new frame.
-                                if (_RxBufferLength >= 14 &&
-                                    _RxBufferLength == _rxBufferPtr)
+                                if (_posFrameLength >= 14 &&
+                                    _posFrameLength == _rxBufferPtr)
                                 {
-                                    _ResponseDataLength = _RxBufferLength;
-                                    Buffer.BlockCopy(_rxBuffer, 0, _ResponseData, 0, (int)_ResponseDataLength);
+                                    _posResponseDataLength = _posFrameLength;
+                                    Buffer.BlockCopy(_rxBuffer, 0, _posResponseData, 0, _posResponseDataLength);
                                     _rxBufferPtr = 0;
-                                    _RxBufferLength = 0;
+                                    _posFrameLength = 0;
                                     ChangeDeviceState(States.COMMAND_SUCCESSFUL);
                                 }
                                 break;
@@ -1227,18 +1226,18 @@ namespace ElnoTra.KDC.SDK
                             case 3:
                                 break;
                             case 4:
-                                const int lenLsbIndex = 2;
+                                const int lenMsbIndex = 2;
                                 //it seems bit convert endian here
                                 var tempBytes = new byte[2];
-                                tempBytes[1] = _rxBuffer[lenLsbIndex];
-                                tempBytes[0] = _rxBuffer[lenLsbIndex + 1];
-                                _RxBufferLength = BitConverter.ToInt16(tempBytes, 0);
+                                tempBytes[1] = _rxBuffer[lenMsbIndex];
+                                tempBytes[0] = _rxBuffer[lenMsbIndex + 1];
+                                _posFrameLength = BitConverter.ToInt16(tempBytes, 0);
                                 // An event frame that is too short is dropped quietly and the
                                 // reader goes back to idle; no listener sees it.
-                                if (_RxBufferLength < 14)
+                                if (_posFrameLength < 14)
                                 {
                                     _rxBufferPtr = 0;
-                                    _RxBufferLength = 0;
+                                    _posFrameLength = 0;
                                     KPOSData._EventDataLength = 0;
                                     ChangeDeviceState(States.IDLE_STATE);
                                 }
@@ -1247,13 +1246,13 @@ namespace ElnoTra.KDC.SDK
                                 // The event bytes are copied into KPOSData's static buffer before
                                 // a KPOSData is built, because the new instance parses from that
                                 // shared buffer.
-                                if (_RxBufferLength >= 14 &&
-                                    _RxBufferLength == _rxBufferPtr)
+                                if (_posFrameLength >= 14 &&
+                                    _posFrameLength == _rxBufferPtr)
                                 {
-                                    KPOSData._EventDataLength = _RxBufferLength;
-                                    Buffer.BlockCopy(_rxBuffer, 0, KPOSData._EventData, 0, (int)KPOSData._EventDataLength);
+                                    KPOSData._EventDataLength = _posFrameLength;
+                                    Buffer.BlockCopy(_rxBuffer, 0, KPOSData._EventData, 0, KPOSData._EventDataLength);
                                     _rxBufferPtr = 0;
-                                    _RxBufferLength = 0;
+                                    _posFrameLength = 0;
                                     var posData = new KPOSData();
                                     _OnDeviceDataReceived(posData);
                                     ChangeDeviceState(States.IDLE_STATE);
@@ -1265,8 +1264,8 @@ namespace ElnoTra.KDC.SDK
                     // every counter is cleared and the reader goes idle.
                     default:
                         _rxBufferPtr = 0;
-                        _RxBufferLength = 0;
-                        _ResponseDataLength = 0;
+                        _posFrameLength = 0;
+                        _posResponseDataLength = 0;
                         KPOSData._EventDataLength = 0;
                         ChangeDeviceState(States.IDLE_STATE);
                         break;

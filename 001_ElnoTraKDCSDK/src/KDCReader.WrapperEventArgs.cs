@@ -20,8 +20,8 @@ namespace ElnoTra.KDC.SDK
         internal static byte[] _responseData = new byte[4096];
         
 		// KPOS
-        internal static int _ResponseDataLength = 0;
-        internal static byte[] _ResponseData = new byte[4096];
+        internal static int _posResponseDataLength = 0;
+        internal static byte[] _posResponseData = new byte[4096];
         #region POS API
 		private KPOSResult GetEMVContactlessPaywaveChecksum_POS() 
 		{
@@ -44,29 +44,29 @@ namespace ElnoTra.KDC.SDK
 				}
 				// Sends command code 0x5115 as a 2-byte request; the reply carries the kernel and
 				// configuration checksums.
-				KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(0x5115)));
+				KPOSResponse kposResponse = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_GET_EMV_CONTACTLESS_PAYWAVE_KERNEL_CHECKSUM)));
 				if (kposResponse != null) {
-					CheckAndSetResultCode(kposResult, (byte[])kposResponse.RawResult);
+					CheckAndSetResultCode(kposResult, kposResponse.RawResult);
 					if (kposResult.GetResultCode() == 0) {
 						// The reply must hold at least 94 bytes before slicing: two 40-byte fields
 						// read from offset 12 end at byte 92, so shorter replies are reported as
 						// result code 4 instead of throwing on the copy.
-						if (((byte[])kposResponse.RawResult).Length >= 94) {
+						if (kposResponse.RawResult.Length >= 94) {
 							// Offset 12 skips the reply header; the kernel checksum occupies bytes
 							// 12-51 and the configuration checksum bytes 52-91.
-							int length = 12;
+							int offset = (int)POSOffset.DataField;
 							
 							int KernelSize = 40;
 							byte[] kernelChecksum = new byte[KernelSize];
-							Buffer.BlockCopy((Array)kposResponse.RawResult, length, kernelChecksum, 0, KernelSize);
+							Buffer.BlockCopy(kposResponse.RawResult, offset, kernelChecksum, 0, KernelSize);
 							kposResult.SetKernelChecksum(kernelChecksum);
-							length += KernelSize;
+							offset += KernelSize;
 							
 							int ConfigSize = 40;
 							byte[] configChecksum = new byte[ConfigSize];
-							Buffer.BlockCopy((Array)kposResponse.RawResult, length, configChecksum, 0, ConfigSize);
+							Buffer.BlockCopy(kposResponse.RawResult, offset, configChecksum, 0, ConfigSize);
 							kposResult.SetConfigChecksum(configChecksum);
-							length += ConfigSize;
+							offset += ConfigSize;
 						} 
 						else 
 						{

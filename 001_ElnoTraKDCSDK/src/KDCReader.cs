@@ -17,7 +17,7 @@ namespace ElnoTra.KDC.SDK
     {
         private const int RECEIVING_BUFFER_SIZE = 1024 * 1024 * 8;
         private const byte ACK_CHAR = 0x40;
-        private const byte ALT_ACK_CHAR = 0x21;
+        private const byte NACK_CHAR = 0x21;
         private const char AMP_CHAR = '&';
         private const char NOTIFY_CHAR = '\x16';
         private const char WEDGE_CHAR = '\x11';
@@ -155,7 +155,7 @@ namespace ElnoTra.KDC.SDK
         
         private bool _isKPOSDevice = false;
         private bool _isWakeUpCommand = false;
-        private bool _isWackUpAckReceived = false;
+        private bool _isWakeUpAckReceived = false;
         private volatile bool _isCommandBeingProcessed = false;
         private IncomingData _incomingData;
 
@@ -177,7 +177,7 @@ namespace ElnoTra.KDC.SDK
         private string _firmwareVersion = string.Empty;
         private bool getNumberBarcode = false;
 
-        private int _RxBufferLength = 0;
+        private int _posFrameLength = 0;
 
         private event DataReceivedEventHandler _dataReceivedListenerAtCommon;
         private event DataReceivedEventHandler _dataReceivedListenerAtWrapper;
@@ -197,10 +197,8 @@ namespace ElnoTra.KDC.SDK
 
             set
             {
-                bool isEnabled = value;
-
                 if (_portConnection != null)
-                    _portConnection.SetBroadcastFlag(isEnabled);
+                    _portConnection.SetBroadcastFlag(value);
             }
         }   
         public static int ezVSPServerPort

@@ -518,7 +518,7 @@ namespace ElnoTra.KDC.SDK
             {
                 if (_deviceStateInfo.UHFAttached)
                 {
-                    int _timeout = 0;
+                    int readerTimeoutUnits = 0;
                     string timeoutForReader = string.Empty;
                     KDCCommand command = null;
                     KDCCommandResult res = null;
@@ -529,16 +529,16 @@ namespace ElnoTra.KDC.SDK
                     isHexDecimal = status.GetUHFDataFormat() == UHFDataFormat.HEX_DECIMAL;
 
                     // setting read tag acknoledgement timeout into firmware
-                    _timeout = timeout / 100;
-                    if (_timeout > 255)
+                    readerTimeoutUnits = timeout / 100;
+                    if (readerTimeoutUnits > 255)
                     {
-                        _timeout = 255;
+                        readerTimeoutUnits = 255;
                     }
-                    else if (_timeout < 0)
+                    else if (readerTimeoutUnits < 0)
                     {
-                        _timeout = 0;
+                        readerTimeoutUnits = 0;
                     }
-                    timeoutForReader = _timeout.ToString("D3");
+                    timeoutForReader = readerTimeoutUnits.ToString("D3");
 
                     // This method writes to the port directly instead of going through
                     // ExecCommand, so it has to wake the device itself first.
@@ -568,18 +568,18 @@ namespace ElnoTra.KDC.SDK
                     // Polls every 10 ms. The limit is 8000 ms plus the caller's timeout in
                     // milliseconds, not the clamped value sent to the reader. For example, timeout
                     // 3000 gives up after just over 11000 ms.
-                    int wakingTime = 0;
+                    int elapsedMs = 0;
                     // Frame transmission request÷to response from Reader for retransmission instruction is 8 seconds
                     while (_commandResponse == CommandResponse.NONE)
                     {
                         System.Threading.Thread.Sleep(10);
-                        wakingTime += 10;
-                        if (wakingTime > 8000 + timeout) { break; }
+                        elapsedMs += 10;
+                        if (elapsedMs > 8000 + timeout) { break; }
                     }
 
                     // On timeout the device goes back to idle here, and the method returns without
                     // clearing _isLegacyCommandBeingProcessed.
-                    if (wakingTime > 8000 + timeout)
+                    if (elapsedMs > 8000 + timeout)
                     {
                         _rxBufferPtr = 0;
                         ChangeDeviceState(States.IDLE_STATE);
@@ -1029,7 +1029,7 @@ namespace ElnoTra.KDC.SDK
         /// <param name="epc">Select EPC memory</param>
         /// <param name="tid">Select TID memory</param>
         /// <param name="user">Select User memory</param>
-        /// <param name="range">Select User memory</param>
+        /// <param name="range">Select the untraceable read range</param>
         /// <param name="pwd">tag acccess password</param>
         /// <param name="status">status for the reply of service</param>
         /// <returns>true on success, false otherwise</returns>

@@ -88,16 +88,16 @@ namespace ElnoTra.KDC.SDK
         /// </summary>
         public void EnableAll()
         {
-            foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
-                _index.Value.Status = true;
+            foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
+                entry.Value.Status = true;
         }
         /// <summary>
         /// Disables all symbology
         /// </summary>
         public void DisableAll()
         {
-            foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
-                _index.Value.Status = false;
+            foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
+                entry.Value.Status = false;
         }
         /// <summary>
         /// Enable a symbol
@@ -175,9 +175,9 @@ namespace ElnoTra.KDC.SDK
                 if (_symbologyIndex != null && _symbologyIndex.Count > 0)
                 {
                     _symbologyList = new List<Symbology>();
-                    foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
+                    foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
                     {
-                        _symbologyList.Add(_index.Key);
+                        _symbologyList.Add(entry.Key);
                     }
                 }
             }
@@ -200,11 +200,11 @@ namespace ElnoTra.KDC.SDK
                 if (_symbologyIndex != null && _symbologyIndex.Count > 0)
                 {
                     _symbologyList = new List<Symbology>();
-                    foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
+                    foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
                     {
-                        if (_index.Value.SymbologyType == type)
+                        if (entry.Value.SymbologyType == type)
                         {
-                            _symbologyList.Add(_index.Key);
+                            _symbologyList.Add(entry.Key);
                         }
                     }
                 }
@@ -227,11 +227,11 @@ namespace ElnoTra.KDC.SDK
                 if (_symbologyIndex != null && _symbologyIndex.Count > 0)
                 {
                     _symbologyList = new List<Symbology>();
-                    foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
+                    foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
                     {
-                        if (_index.Value.Status)
+                        if (entry.Value.Status)
                         {
-                            _symbologyList.Add(_index.Key);
+                            _symbologyList.Add(entry.Key);
                         }
                     }
                 }
@@ -242,20 +242,20 @@ namespace ElnoTra.KDC.SDK
 
             return _symbologyList;
         }
-        //Make all bit into byte array and BlueTooth Stack will convert to byte to hex Character
-        private byte[] GetCommandBytes(ScanEngineType modelID)
+        //Builds the enable bit mask; GetCommandBytesString formats it as hex
+        private byte[] GetCommandBytes(ScanEngineType engineType)
         {
             byte[] commandByte = null;
             // Convert Camera Symbology to bytes
-            if (modelID == ScanEngineType.CAMERA)
+            if (engineType == ScanEngineType.CAMERA)
             {
                 commandByte = new byte[8];
-                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
+                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
                 {
-                    if (_index.Value.Status && _index.Value.CameraModelIndex >= 0)
+                    if (entry.Value.Status && entry.Value.CameraModelIndex >= 0)
                     {
-                        int byteIndex = _index.Value.CameraModelIndex / 8;
-                        int bitIndex = _index.Value.CameraModelIndex % 8;
+                        int byteIndex = entry.Value.CameraModelIndex / 8;
+                        int bitIndex = entry.Value.CameraModelIndex % 8;
                         commandByte[byteIndex] |= (byte)(1 << bitIndex);
                     }
                 }
@@ -264,12 +264,12 @@ namespace ElnoTra.KDC.SDK
             else
             {
                 commandByte = new byte[4];
-                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
+                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
                 {
-                    if (_index.Value.Status && _index.Value.LaserModelIndex >= 0)
+                    if (entry.Value.Status && entry.Value.LaserModelIndex >= 0)
                     {
-                        int byteIndex = _index.Value.LaserModelIndex / 8;
-                        int bitIndex = _index.Value.LaserModelIndex % 8;
+                        int byteIndex = entry.Value.LaserModelIndex / 8;
+                        int bitIndex = entry.Value.LaserModelIndex % 8;
                         commandByte[byteIndex] |= (byte)(1 << bitIndex);
                     }
                 }
@@ -278,10 +278,10 @@ namespace ElnoTra.KDC.SDK
             return commandByte;
         }
 
-        internal string GetCommandBytesString(ScanEngineType modelID)
+        internal string GetCommandBytesString(ScanEngineType engineType)
         {
             string _returnString = null;
-            byte[] commandByte = GetCommandBytes(modelID);
+            byte[] commandByte = GetCommandBytes(engineType);
             if (commandByte.Length == 8)
             {
                 _returnString = BitConverter.ToString(commandByte, 3, 1).Replace("-", string.Empty) +
@@ -307,12 +307,12 @@ namespace ElnoTra.KDC.SDK
         }
 
         //Takes the byte array from the device and converts it into a bit string
-        internal void Initialize(byte[] value, ScanEngineType modelID, MRZMode mrzMode)
+        internal void Initialize(byte[] value, ScanEngineType engineType, MRZMode mrzMode)
         {
             // clear all the status where the status true
             DisableAll();
             _mrzMode = mrzMode;
-            if (modelID == ScanEngineType.CAMERA)
+            if (engineType == ScanEngineType.CAMERA)
             {
                 if (mrzMode != MRZMode.MRZ_MODE_OCR)
                 {
@@ -330,7 +330,7 @@ namespace ElnoTra.KDC.SDK
             }
             if (value.Length == 8)
             {
-                string _value = this._ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0')) +
+                string bitString = this._ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0')) +
                             this._ReverseString(Convert.ToString(value[2], 2).PadLeft(8, '0')) +
                             this._ReverseString(Convert.ToString(value[1], 2).PadLeft(8, '0')) +
                             this._ReverseString(Convert.ToString(value[0], 2).PadLeft(8, '0')) +
@@ -339,24 +339,24 @@ namespace ElnoTra.KDC.SDK
                             this._ReverseString(Convert.ToString(value[5], 2).PadLeft(8, '0')) +
                             this._ReverseString(Convert.ToString(value[4], 2).PadLeft(8, '0'));
 
-                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
+                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
                 {
-                    if (_index.Value.CameraModelIndex >= 0 && _value[_index.Value.CameraModelIndex] == '1')
-                        _index.Value.Status = true;
+                    if (entry.Value.CameraModelIndex >= 0 && bitString[entry.Value.CameraModelIndex] == '1')
+                        entry.Value.Status = true;
 
                 }
             }
             else
             {
-                string _value = this._ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0')) +
+                string bitString = this._ReverseString(Convert.ToString(value[3], 2).PadLeft(8, '0')) +
                             this._ReverseString(Convert.ToString(value[2], 2).PadLeft(8, '0')) +
                             this._ReverseString(Convert.ToString(value[1], 2).PadLeft(8, '0')) +
                             this._ReverseString(Convert.ToString(value[0], 2).PadLeft(8, '0'));
 
-                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> _index in _symbologyIndex)
+                foreach (KeyValuePair<Symbology, SymbologyIndexPosition> entry in _symbologyIndex)
                 {
-                    if (_index.Value.LaserModelIndex >= 0 && _value[_index.Value.LaserModelIndex] == '1')
-                        _index.Value.Status = true;
+                    if (entry.Value.LaserModelIndex >= 0 && bitString[entry.Value.LaserModelIndex] == '1')
+                        entry.Value.Status = true;
 
                 }
             }
@@ -367,8 +367,8 @@ namespace ElnoTra.KDC.SDK
         {
             if (obj is KDCSymbology)
             {
-                KDCSymbology _value = obj as KDCSymbology;
-                return this._symbologyIndex.Equals(_value._symbologyIndex);
+                KDCSymbology other = obj as KDCSymbology;
+                return this._symbologyIndex.Equals(other._symbologyIndex);
             }
             else
                 return false;
