@@ -373,10 +373,10 @@ namespace ElnoTra.KDC.SDK
 
                         if (!string.IsNullOrEmpty(data))
                         {
-                            if (data.Contains('%'.ToString()))
+                            if (data.Contains(TRACK1_START_SENTINEL.ToString()))
                             {
-                                indexFirst = data.IndexOf('%');
-                                indexLast = data.IndexOf('?');
+                                indexFirst = data.IndexOf(TRACK1_START_SENTINEL);
+                                indexLast = data.IndexOf(END_SENTINEL);
                                 indexNext = indexLast + 1;
                                 _wedgedData.track1Data = data.Substring(indexFirst, indexNext - indexFirst);//track 1  
                                 data = data.Substring(indexLast + 1, data.Length - indexNext);
@@ -385,10 +385,10 @@ namespace ElnoTra.KDC.SDK
 
                         if (!string.IsNullOrEmpty(data))
                         {
-                            if (data.Contains(';'.ToString()))
+                            if (data.Contains(TRACK2_START_SENTINEL.ToString()))
                             {
-                                indexFirst = data.IndexOf(';');
-                                indexLast = data.IndexOf('?');
+                                indexFirst = data.IndexOf(TRACK2_START_SENTINEL);
+                                indexLast = data.IndexOf(END_SENTINEL);
                                 indexNext = indexLast + 1;
                                 _wedgedData.track2Data = data.Substring(indexFirst, indexNext - indexFirst);//track 2
                                 data = data.Substring(indexLast + 1, data.Length - indexNext);
@@ -397,10 +397,10 @@ namespace ElnoTra.KDC.SDK
 
                         if (!string.IsNullOrEmpty(data))
                         {
-                            if (data.Contains(';'.ToString()))
+                            if (data.Contains(TRACK3_START_SENTINEL.ToString()))
                             {
-                                indexFirst = data.IndexOf(';');
-                                indexLast = data.IndexOf('?');
+                                indexFirst = data.IndexOf(TRACK3_START_SENTINEL);
+                                indexLast = data.IndexOf(END_SENTINEL);
                                 indexNext = indexLast + 1;
                                 _wedgedData.track3Data = data.Substring(indexFirst, indexNext - indexFirst);//track 3
                                 data = data.Substring(indexLast + 1, data.Length - indexNext);
@@ -915,7 +915,7 @@ namespace ElnoTra.KDC.SDK
             KDCCommandResult result = ExecCommand(new KDCCommand()
             {
                 Command = CMD.GET_SYSTEM_COFIGURATION,
-                WaitTime = 600
+                WaitTime = MAX_NUMBER_OF_PAUSES_FOR_APP_COMMAND
             });
             if (result.RawResult != null)
             {

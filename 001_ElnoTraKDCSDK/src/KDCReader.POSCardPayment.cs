@@ -20,13 +20,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    result.SetResultCode(259);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    result.SetResultCode(3);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
                     return result;
                 }
 
@@ -60,7 +60,7 @@ namespace ElnoTra.KDC.SDK
                             // A success status with too short a body counts as a communication
                             // failure (4), so the caller never sees a result that is half filled
                             // in.
-                            result.SetResultCode(4);
+                            result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
                         }
                     }
                 }
@@ -69,7 +69,7 @@ namespace ElnoTra.KDC.SDK
             {
                 // Any exception, including an index past the end of a short response, is turned
                 // into result code 4 instead of reaching the caller.
-                result.SetResultCode(4);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
             }
 
             return result;
@@ -87,13 +87,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    result.SetResultCode(259);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    result.SetResultCode(3);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
                     return result;
                 }
 
@@ -114,14 +114,14 @@ namespace ElnoTra.KDC.SDK
                         }
                         else
                         {
-                            result.SetResultCode(4);
+                            result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
                         }
                     }
                 }
             }
             catch (Exception)
             {
-                result.SetResultCode(4);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
             }
 
             return result;
@@ -135,18 +135,18 @@ namespace ElnoTra.KDC.SDK
         {
             // 1 stays the result when ExecCommand_POS returns null, because no status is read in
             // that case.
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (encryptionSeed == null)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (encryptionSeed.Length != 16)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 // Every command is refused with 3 while the device is in COMMAND_STATE. The
                 // argument checks above run first, so bad input reports 514 even in that state.
@@ -165,7 +165,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -173,38 +173,38 @@ namespace ElnoTra.KDC.SDK
         
         public int SetDateTime_POS(DateTime dateTime)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // The year is sent as one byte counting from 2000. Years before 2000 are refused,
                 // because the subtraction would be negative.
                 if (dateTime.Year < 2000)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (dateTime.Month < 1 || dateTime.Month > 12)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 // This checks only the 1–31 range, not the real length of the month. DateTime
                 // itself already guarantees a valid date, so these checks mostly restate its own
                 // bounds.
                 if (dateTime.Day < 1 || dateTime.Day > 31)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (dateTime.Hour < 0 || dateTime.Hour > 23)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (dateTime.Minute < 0 || dateTime.Minute > 59)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (dateTime.Second < 0 || dateTime.Second > 59)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 // Wire format is 6 bytes: year-2000, month, day, hour, minute, second. For
                 // example, 2024-03-05 14:07:09 becomes 24,3,5,14,7,9.
@@ -230,7 +230,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -242,15 +242,15 @@ namespace ElnoTra.KDC.SDK
         /// </summary>
         public int SyncDateTime_POS()
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 const int firstYear = 2000;
                 // This is local time, not UTC, so the terminal clock follows the host time zone.
@@ -292,7 +292,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -306,13 +306,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    result.SetResultCode(259);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
                     return result;
                 }
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
                 {
-                    result.SetResultCode(3);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
                     return result;
                 }
 
@@ -361,14 +361,14 @@ namespace ElnoTra.KDC.SDK
                         }
                         else
                         {
-                            result.SetResultCode(4);
+                            result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
                         }
                     }
                 }
             }
             catch (Exception)
             {
-                result.SetResultCode(4);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
             }
 
             return result;
@@ -386,13 +386,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    result.SetResultCode(259);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
                     return result;
                 }
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
                 {
-                    result.SetResultCode(3);
+                    result.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
                     return result;
                 }
 
@@ -436,7 +436,7 @@ namespace ElnoTra.KDC.SDK
                             }
                             else
                             {
-                                result.SetResultCode(4);
+                                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
                             }
                         }
                     }
@@ -444,7 +444,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result.SetResultCode(4);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
             }
 
             return result;
@@ -455,15 +455,15 @@ namespace ElnoTra.KDC.SDK
         /// </summary>
         public int BeginRKLMode_POS(short target)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 byte[] targetBytes = new byte[1];
                 targetBytes[0] = (byte)(target & 0xff);
@@ -480,7 +480,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -488,7 +488,7 @@ namespace ElnoTra.KDC.SDK
         
         public int EndRKLMode_POS()
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
@@ -510,7 +510,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -526,13 +526,13 @@ namespace ElnoTra.KDC.SDK
 
             if (!_isKPOSDevice)
             {
-                result.SetResultCode(259);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
                 return result;
             }
 
             if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
             {
-                result.SetResultCode(3);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
                 return result;
             }
 
@@ -561,14 +561,14 @@ namespace ElnoTra.KDC.SDK
                         }
                         else
                         {
-                            result.SetResultCode(4);
+                            result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
                         }
                     }
                 }
             }
             catch
             {
-                result.SetResultCode(4);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
             }
 
             return result;
@@ -584,13 +584,13 @@ namespace ElnoTra.KDC.SDK
 
             if (!_isKPOSDevice)
             {
-                result.SetResultCode(259);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
                 return result;
             }
 
             if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
             {
-                result.SetResultCode(3);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
                 return result;
             }
 
@@ -636,14 +636,14 @@ namespace ElnoTra.KDC.SDK
                         }
                         else
                         {
-                            result.SetResultCode(4);
+                            result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
                         }
                     }
                 }
             }
             catch
             {
-                result.SetResultCode(4);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
             }
 
             return result;
@@ -655,19 +655,19 @@ namespace ElnoTra.KDC.SDK
         /// </summary>
         public int LoadHSMPublicKeyAndSignature_POS(byte[] publicKey, byte[] signature)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (publicKey == null || signature == null ||
                     signature.Length != 256)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 int offset = 0;
 
@@ -707,7 +707,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -719,13 +719,13 @@ namespace ElnoTra.KDC.SDK
 
             if (!_isKPOSDevice)
             {
-                result.SetResultCode(259);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
                 return result;
             }
 
             if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
             {
-                result.SetResultCode(3);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
                 return result;
             }
 
@@ -748,14 +748,14 @@ namespace ElnoTra.KDC.SDK
                         }
                         else
                         {
-                            result.SetResultCode(4);
+                            result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
                         }
                     }
                 }
             }
             catch
             {
-                result.SetResultCode(4);
+                result.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
             }
 
             return result;
@@ -768,18 +768,18 @@ namespace ElnoTra.KDC.SDK
         /// </summary>
         public int LoadDUKPTKeyWithRSAkey_POS(byte[] encryptedKey, byte[] ksn)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (encryptedKey == null || ksn == null)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 int offset = 0;
                 byte[] body = new byte[2 + encryptedKey.Length + ksn.Length];
@@ -804,7 +804,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -815,18 +815,18 @@ namespace ElnoTra.KDC.SDK
         /// </summary>
         public int LoadFixedKeyWithRSAkey_POS(byte[] encryptedKey)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (encryptedKey == null)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 int offset = 0;
                 byte[] body = new byte[2 + encryptedKey.Length];
@@ -848,7 +848,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -856,15 +856,15 @@ namespace ElnoTra.KDC.SDK
 
         public int ReadCard_POS(short target, short encryptionFlag, short timeout)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // Body is target (1), encryption flag (1), and timeout (2, big-endian). For
                 // example, a timeout of 300 is sent as 0x01,0x2C.
@@ -887,7 +887,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -895,15 +895,15 @@ namespace ElnoTra.KDC.SDK
         
         public int CancelReadCard_POS(short target)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 byte[] body = new byte[1];
                 body[0] = (byte)(target & 0xff);
@@ -920,7 +920,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -932,15 +932,15 @@ namespace ElnoTra.KDC.SDK
         /// </summary>
         public int EnterPIN_POS(string pan, short pinblockFormat, short maxDigit, short timeout)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 byte[] body = null;
 
@@ -996,7 +996,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1004,7 +1004,7 @@ namespace ElnoTra.KDC.SDK
         
         public int CancelEnterPIN_POS()
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
@@ -1026,7 +1026,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1034,15 +1034,15 @@ namespace ElnoTra.KDC.SDK
         
         private int CaptureSignature_POS(short timeout)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 byte[] body = new byte[2];
                 body[0] = (byte)((timeout >> 8) & 0xff);
@@ -1060,7 +1060,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1068,15 +1068,15 @@ namespace ElnoTra.KDC.SDK
         
         public int SelectApplicationAndInitiateEMVTransaction_POS(short pinblockFormat, short pinMaxDigit, short aidIndex, short transType, int amount, int otherAmount, short additionalOperation)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // 13 bytes = 4 single-byte fields + 4-byte amount + 4-byte other amount + 1
                 // additional-operation byte.
@@ -1128,7 +1128,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1136,18 +1136,18 @@ namespace ElnoTra.KDC.SDK
         
         public int ReplyEMVTransaction_POS(KPOSEMVTagList tagList)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (tagList == null)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // tlvLength comes from the tag list and sets both the 2-byte big-endian prefix and
                 // the number of bytes copied.
@@ -1156,7 +1156,7 @@ namespace ElnoTra.KDC.SDK
                 // A zero or negative length is refused with 514, so an empty tag list is never
                 // sent.
                 if (tlvLength < 1)
-                    return 514;
+                    return ErrorCodes.ERROR_CODE_INVALID_PARAM;
 
                 byte[] body = new byte[tlvLength + 2];
 
@@ -1186,7 +1186,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1194,15 +1194,15 @@ namespace ElnoTra.KDC.SDK
         
         public int ReadEmvCLCard_POS(short pinBlockFormat, short pinMaxDigit, short transType, int amount, int amountOther, short onlinePINSupported, short timeout)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // 16 bytes, with the same field order as ReadCardCL_POS. The last two bytes (track
                 // data activity and TLV length) are always sent as 0 here, so this uses the same
@@ -1244,7 +1244,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1254,15 +1254,15 @@ namespace ElnoTra.KDC.SDK
                                     short transType, int amount, int amountOther, short onlinePINSupported, short trackDataActivity,
                                      short tlvLength, byte[] tlvData)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // Body is a 16-byte fixed header followed by tlvLength TLV bytes. A negative
                 // tlvLength throws on the array size, which is reported as 4.
@@ -1313,7 +1313,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1321,7 +1321,7 @@ namespace ElnoTra.KDC.SDK
         
         public int StopEmvCLTransaction_POS()
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
@@ -1343,7 +1343,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1351,15 +1351,15 @@ namespace ElnoTra.KDC.SDK
         
         public int SelectEMVApplication_POS(short aidIndex)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try 
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 byte[] body = new byte[1];
                 body[0] = (byte)(aidIndex & 0xff);
@@ -1376,7 +1376,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1384,15 +1384,15 @@ namespace ElnoTra.KDC.SDK
         
         public int InitiateEMVTransaction_POS(short pinblockFormat, short pinMaxDigit, short transType, int amount, int otherAmount, short additionalOperation)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // 12 bytes, the same layout as SelectApplicationAndInitiateEMVTransaction_POS
                 // without the AID index byte.
@@ -1441,7 +1441,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1449,15 +1449,15 @@ namespace ElnoTra.KDC.SDK
         
         private int ReadICCash_POS(short timeout, bool pinFlag)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 byte[] body = new byte[3];
 
@@ -1478,7 +1478,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;
@@ -1486,15 +1486,15 @@ namespace ElnoTra.KDC.SDK
         
         private int SelectICCashAccount_POS(short accIndex)
         {
-            int result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
 
             try
             {
                 if (!_isKPOSDevice)
-                    return 259;
+                    return ErrorCodes.ERROR_CODE_NOT_KPOS;
 
                 if (_deviceState == ElnoTra.KDC.SDK.States.COMMAND_STATE)
-                    return 3;
+                    return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 byte[] body = new byte[1];
                 
@@ -1512,7 +1512,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
 
             return result;

@@ -434,7 +434,7 @@ namespace ElnoTra.KDC.SDK
                 int nParameterSize = 2 + 1 + 4 * (1 + 13); // 59 byte
                 byte[] param = new byte[nParameterSize];
 
-                int nMaxLineTextSize = 13;
+                int nMaxLineTextSize = KPOSConstants.MAX_MESSAGE_LENGTH;
                 byte[] bLine1 = new byte[0];
                 byte[] bLine2 = new byte[0];
                 byte[] bLine3 = new byte[0];
@@ -642,7 +642,7 @@ namespace ElnoTra.KDC.SDK
                 int nParameterSize = 2 + 1 + 4 + 13 * 4 + 1 + 1 + 1 + 1 + 1; // 64 byte
                 byte[] param = new byte[nParameterSize];
 
-                int nMaxLineTextSize = 13;
+                int nMaxLineTextSize = KPOSConstants.MAX_MESSAGE_LENGTH;
                 byte[] bLine1 = new byte[0];
                 byte[] bLine2 = new byte[0];
                 byte[] bLine3 = new byte[0];
@@ -774,8 +774,8 @@ namespace ElnoTra.KDC.SDK
                 // At most 8 items are sent, each in a 13-byte slot. For example, 10 items reserve
                 // 8 × 13 = 104 bytes, and 3 items reserve 39.
                 int nSendItemNum = 0;
-                if (items.Length > 8)
-                    nSendItemNum = 8 * 13;
+                if (items.Length > KPOSConstants.MAX_ITEM_COUNT)
+                    nSendItemNum = KPOSConstants.MAX_ITEM_COUNT * 13;
                 else
                     nSendItemNum = items.Length * 13;
 
@@ -785,7 +785,7 @@ namespace ElnoTra.KDC.SDK
                 int nParameterSize = 2 + 1 + 3 * (1 + 13) + 2 + nSendItemNum;
                 byte[] param = new byte[nParameterSize];
 
-                int nMaxLineTextSize = 13;
+                int nMaxLineTextSize = KPOSConstants.MAX_MESSAGE_LENGTH;
                 byte[] bLine1 = new byte[0];
                 byte[] bLine2 = new byte[0];
                 byte[] bLine3 = new byte[0];
@@ -858,7 +858,7 @@ namespace ElnoTra.KDC.SDK
 
                     // This stops at 8 items so the writes stay within the space reserved for them
                     // above.
-                    if (TotalItemNumInCommand >= 8)
+                    if (TotalItemNumInCommand >= KPOSConstants.MAX_ITEM_COUNT)
                     {
                         break;
                     }

@@ -873,10 +873,10 @@ namespace ElnoTra.KDC.SDK
             // 3.
             Int32 totalBytes = 2 + nfcNDEFData.Length + 1;   // one more byte for terminator, 0xFE
             Byte[] bytes = new Byte[totalBytes];
-            bytes[0] = (Byte)0x03; // the Start Byte (1 byte)
+            bytes[0] = NDEF_FORMAT_INDICATOR; // the Start Byte (1 byte)
             bytes[1] = (Byte)nfcNDEFData.Length; // the NDEF Message length
             Buffer.BlockCopy(nfcNDEFData, 0, bytes, 2, nfcNDEFData.Length); // the NDEF Message
-            bytes[totalBytes - 1] = (Byte)0xFE; // the Terminator Byte (1 byte)
+            bytes[totalBytes - 1] = NDEF_TLV_TERMINATOR; // the Terminator Byte (1 byte)
 
             return WriteBinaryDataToNFCTag(bytes, totalBytes);
         }

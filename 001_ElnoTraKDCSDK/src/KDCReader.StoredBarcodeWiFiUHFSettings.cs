@@ -964,7 +964,7 @@ namespace ElnoTra.KDC.SDK
             if (commandResult != null && commandResult.Status == true)
             {
                 // The operation mode codes are 0 for single, 1 for multiple and 2 for active.
-                single = KDCConverter.ToInt32(commandResult.RawResult) == 0 ? true : false;
+                single = KDCConverter.ToInt32(commandResult.RawResult) == (int)UHFReadTagMode.SINGLE ? true : false;
             }
             return single;
         }
@@ -977,7 +977,7 @@ namespace ElnoTra.KDC.SDK
             KDCCommandResult result = this.ExecCommand(new KDCCommand
             {
                 Command = CMD.SET_UHF_OPERATION_MODE,
-                Param = Convert.ToString(0)
+                Param = Convert.ToString((int)UHFReadTagMode.SINGLE)
             });
             if (result != null)
                 return result.Status;
@@ -1008,7 +1008,7 @@ namespace ElnoTra.KDC.SDK
             KDCCommandResult result = this.ExecCommand(new KDCCommand
             {
                 Command = CMD.SET_UHF_OPERATION_MODE,
-                Param = Convert.ToString(1)
+                Param = Convert.ToString((int)UHFReadTagMode.MULTIPLE)
             });
             if (result != null)
                 return result.Status;
@@ -1026,7 +1026,7 @@ namespace ElnoTra.KDC.SDK
 
             if (commandResult != null && commandResult.Status == true)
             {
-                active = KDCConverter.ToInt32(commandResult.RawResult) == 2 ? true : false;
+                active = KDCConverter.ToInt32(commandResult.RawResult) == (int)UHFReadTagMode.ACTIVE ? true : false;
             }
             return active;
         }
@@ -1039,7 +1039,7 @@ namespace ElnoTra.KDC.SDK
             KDCCommandResult result = this.ExecCommand(new KDCCommand
             {
                 Command = CMD.SET_UHF_OPERATION_MODE,
-                Param = Convert.ToString(2)
+                Param = Convert.ToString((int)UHFReadTagMode.ACTIVE)
             });
 
             if (result != null)

@@ -349,7 +349,7 @@ namespace ElnoTra.KDC.SDK
         {
             var ordCmdBytes = new List<byte>(data);
             //compute number of page
-            int recordPageSize = 4096;
+            int recordPageSize = RECORD_PAGE_SIZE_EX;
             int pageNumber = ordCmdBytes.Count / recordPageSize + 1;
             int numberOfBytesForLastPage = ordCmdBytes.Count % recordPageSize;
             //fill data for last page
@@ -388,7 +388,7 @@ namespace ElnoTra.KDC.SDK
         ///          byte array data if success</returns>
         public Byte[] GetBluetoothInformation()
         {
-            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.GET_BLUETOOTH_INFORMATION, WaitTime = 600 });
+            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.GET_BLUETOOTH_INFORMATION, WaitTime = MAX_NUMBER_OF_PAUSES_FOR_APP_COMMAND });
 
 
             return result.RawResult;
@@ -482,7 +482,7 @@ namespace ElnoTra.KDC.SDK
             var ordCmdBytes = new List<byte>();
             // The index and the sector number go to the device as hex text, so index 10 is sent as
             // "A".
-            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.GET_BITMAP_BY_ID, Param = index.ToString("X"), WaitTime = 600 });
+            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.GET_BITMAP_BY_ID, Param = index.ToString("X"), WaitTime = MAX_NUMBER_OF_PAUSES_FOR_APP_COMMAND });
             if (result.RawResult != null)
             {
                 ordCmdBytes.AddRange(result.RawResult);
@@ -609,7 +609,7 @@ namespace ElnoTra.KDC.SDK
         /// <param name="start">font start</param>
         public void DownloadFontData(byte[] data, uint start)
         {
-            const int sendSize = 4096;
+            const int sendSize = FONT_PAGE_SIZE;
             var buff = new byte[sendSize];
 
             // One call sends exactly 4096 bytes. Shorter data is zero-padded and longer data is
@@ -650,7 +650,7 @@ namespace ElnoTra.KDC.SDK
         public byte[] GetFlashDataBySectorNumber(int sectorNumber)
         {
             var ordCmdBytes = new List<byte>();
-            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.GET_FLASH_DATA_BY_SECTOR_NUMBER, Param = sectorNumber.ToString("X"), WaitTime = 600 });
+            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.GET_FLASH_DATA_BY_SECTOR_NUMBER, Param = sectorNumber.ToString("X"), WaitTime = MAX_NUMBER_OF_PAUSES_FOR_APP_COMMAND });
             if (result.RawResult != null)
             {
                 ordCmdBytes.AddRange(result.RawResult);
@@ -787,7 +787,7 @@ namespace ElnoTra.KDC.SDK
             {
                 // The device reports range in units ten times the enum value, so a raw 20 maps to
                 // enum value 2; SetSDFindingRange multiplies by 10 again.
-                result = (SDFindingRange)(KDCConverter.ToInt32(ret.RawResult) / 10);
+                result = (SDFindingRange)(KDCConverter.ToInt32(ret.RawResult) / SOCIAL_DISTANCE_FINDING_RANGE_SCALE_VALUE);
             }
 
             return result;
@@ -804,7 +804,7 @@ namespace ElnoTra.KDC.SDK
         /// <returns>Whether successfully changed</returns>
         public bool SetSDFindingRange(SDFindingRange range)
         {
-            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.SET_SD_FINDING_RANGE, Param = ((int)range * 10).ToString("X") });
+            KDCCommandResult result = ExecCommand(new KDCCommand() { Command = CMD.SET_SD_FINDING_RANGE, Param = ((int)range * SOCIAL_DISTANCE_FINDING_RANGE_SCALE_VALUE).ToString("X") });
             if (result != null) return result.Status;
             return false;
         }
@@ -1329,17 +1329,17 @@ namespace ElnoTra.KDC.SDK
         ///</code></example></returns>
         public int ClearDisplay_POS()
         {
-            var result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
             try
             {
                 // 259 means not a KPOS device and 3 means a command is already being processed.
                 // These early returns skip the device entirely; 1 stays the result when no
                 // response arrives, and 4 when an exception is caught.
-                if (!_isKPOSDevice) return 259;
-                if (_deviceState == States.COMMAND_STATE) return 3;
+                if (!_isKPOSDevice) return ErrorCodes.ERROR_CODE_NOT_KPOS;
+                if (_deviceState == States.COMMAND_STATE) return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 KPOSResponse resp = ExecCommand_POS(
-                        new KPOSRequest(KDCConverter.To2ByteArray(0x4102)));
+                        new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_CLEAR_DISPLAY)));
                 if (resp != null)
                 {
                     var kr = new KPOSResult();
@@ -1349,7 +1349,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
             return result;
         }
@@ -1384,11 +1384,11 @@ namespace ElnoTra.KDC.SDK
         /// </returns>
         public int ReadData_POS(short titleID, short target, short timeout, short maxDigit, bool enableMask)
         {
-            var result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
             try
             {
-                if (!_isKPOSDevice) return 259;
-                if (_deviceState == States.COMMAND_STATE) return 3;
+                if (!_isKPOSDevice) return ErrorCodes.ERROR_CODE_NOT_KPOS;
+                if (_deviceState == States.COMMAND_STATE) return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // Multi-byte fields go high byte first. For example, titleID 0x1234 becomes 12 34
                 // and timeout 30 becomes 00 1E, followed by target, maxDigit and the mask flag as
@@ -1403,7 +1403,7 @@ namespace ElnoTra.KDC.SDK
                 bParam[6] = (byte)(enableMask ? 1 : 0);
 
                 KPOSResponse resp = ExecCommand_POS(
-                    new KPOSRequest(KDCConverter.To2ByteArray(0x4105), bParam));
+                    new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_READ_DATA), bParam));
                 if (resp != null)
                 {
                     var kr = new KPOSResult();
@@ -1413,7 +1413,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
             return result;
         }
@@ -1439,14 +1439,14 @@ namespace ElnoTra.KDC.SDK
         /// </returns>
         public int CancelReadData_POS()
         {
-            var result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
             try
             {
-                if (!_isKPOSDevice) return 259;
-                if (_deviceState == States.COMMAND_STATE) return 3;
+                if (!_isKPOSDevice) return ErrorCodes.ERROR_CODE_NOT_KPOS;
+                if (_deviceState == States.COMMAND_STATE) return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
                 
                 KPOSResponse resp = ExecCommand_POS(
-                    new KPOSRequest(KDCConverter.To2ByteArray(0x4106)));
+                    new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_CANCEL_READ_DATA)));
                 if (resp != null)
                 {
                     var kr = new KPOSResult();
@@ -1456,7 +1456,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
             return result;
         }
@@ -1481,11 +1481,11 @@ namespace ElnoTra.KDC.SDK
         /// </returns>
         public int FindMyKDC_POS(short count)
         {
-            var result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
             try
             {
-                if (!_isKPOSDevice) return 259;
-                if (_deviceState == States.COMMAND_STATE) return 3;
+                if (!_isKPOSDevice) return ErrorCodes.ERROR_CODE_NOT_KPOS;
+                if (_deviceState == States.COMMAND_STATE) return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 // The beep count is clamped to the 1..5 range the command accepts, so 0 sends 1
                 // and 9 sends 5.
@@ -1496,7 +1496,7 @@ namespace ElnoTra.KDC.SDK
                 bParam[0] = (byte)(count & 0xFF);
 
                 KPOSResponse resp = ExecCommand_POS(
-                        new KPOSRequest(KDCConverter.To2ByteArray(0x410A), bParam));
+                        new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_FIND_MY_KDC), bParam));
                 if (resp != null)
                 {
                     var kr = new KPOSResult();
@@ -1506,7 +1506,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
             return result;
         }
@@ -1524,14 +1524,14 @@ namespace ElnoTra.KDC.SDK
         /// </example>
         public int SoftwareTrigger_POS()
         {
-            var result = 1;
+            int result = ErrorCodes.ERROR_CODE_FAIL;
             try
             {
-                if (!_isKPOSDevice) return 259;
-                if (_deviceState == States.COMMAND_STATE) return 3;
+                if (!_isKPOSDevice) return ErrorCodes.ERROR_CODE_NOT_KPOS;
+                if (_deviceState == States.COMMAND_STATE) return ErrorCodes.ERROR_CODE_IS_DOING_BUSY;
 
                 KPOSResponse resp = ExecCommand_POS(
-                        new KPOSRequest(KDCConverter.To2ByteArray(0x410B)));
+                        new KPOSRequest(KDCConverter.To2ByteArray(KPOSConstants.CMD_SCAN_BARCODE)));
                 if (resp != null)
                 {
                     var kr = new KPOSResult();
@@ -1541,7 +1541,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                result = 4;
+                result = ErrorCodes.ERROR_CODE_RESPONSE_FAIL;
             }
             return result;
         }      

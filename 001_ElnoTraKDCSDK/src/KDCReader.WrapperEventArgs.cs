@@ -32,14 +32,14 @@ namespace ElnoTra.KDC.SDK
 				// any request being sent.
 				if (!_isKPOSDevice) 
 				{
-					kposResult.SetResultCode(259);
+					kposResult.SetResultCode(ErrorCodes.ERROR_CODE_NOT_KPOS);
 					return kposResult;
 				}
 				// A reader already in command state is refused with code 3 rather than sending a
 				// second command.
 				if (this._deviceState == States.COMMAND_STATE) 
 				{
-					kposResult.SetResultCode(3);
+					kposResult.SetResultCode(ErrorCodes.ERROR_CODE_IS_DOING_BUSY);
 					return kposResult;
 				}
 				// Sends command code 0x5115 as a 2-byte request; the reply carries the kernel and
@@ -70,14 +70,14 @@ namespace ElnoTra.KDC.SDK
 						} 
 						else 
 						{
-							kposResult.SetResultCode(4);
+							kposResult.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
 						}
 					}
 				}
 			} 
 			catch (Exception) 
 			{
-				kposResult.SetResultCode(4);
+				kposResult.SetResultCode(ErrorCodes.ERROR_CODE_RESPONSE_FAIL);
 			}
 			return kposResult;
 		}

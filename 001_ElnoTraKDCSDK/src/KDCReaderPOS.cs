@@ -30,7 +30,7 @@ namespace ElnoTra.KDC.SDK
 
                 // Each line slot holds 13 bytes on the wire, so this value sets both the character
                 // cap and the stride between slots.
-                int MAXMESSAGE = 13;
+                int MAXMESSAGE = KPOSConstants.MAX_MESSAGE_LENGTH;
 
                 byte[] btLine1Message = new byte[0];
                 byte[] btLine2Message = new byte[0];
@@ -316,7 +316,7 @@ namespace ElnoTra.KDC.SDK
                             // Bytes 12 and 13 are swapped into the array so BitConverter, which
                             // reads little-endian on x86, yields a big-endian length. E.g. 00 10
                             // at offsets 12-13 gives 16.
-                            btSessionKeyLength[1] = responseData.RawResult[12];//Little Endian
+                            btSessionKeyLength[1] = responseData.RawResult[(int)POSOffset.DataField];//Little Endian
                             btSessionKeyLength[0] = responseData.RawResult[13];
                             // The length is signed 16-bit, so a high byte of 0x80 or more gives a
                             // negative value, and the array allocation throws into the catch
@@ -421,7 +421,7 @@ namespace ElnoTra.KDC.SDK
                         if (responseData.RawResult.Length >= 16)
                         {
                             byte[] btSessionKeyLength = new byte[2];
-                            btSessionKeyLength[1] = responseData.RawResult[12];//Little Endian
+                            btSessionKeyLength[1] = responseData.RawResult[(int)POSOffset.DataField];//Little Endian
                             btSessionKeyLength[0] = responseData.RawResult[13];
                             int nSessionKeyLength = BitConverter.ToInt16(btSessionKeyLength, 0);
                             byte[] btSessionKey = new byte[nSessionKeyLength];
@@ -983,7 +983,7 @@ namespace ElnoTra.KDC.SDK
                             // Layout from offset 12: serial 10, then five 12-byte version strings,
                             // three single bytes, a 2-byte count, a 14-byte name, and seven single
                             // bytes.
-                            int nIndex = 12;
+                            int nIndex = (int)POSOffset.DataField;
 
                             btTemp = new byte[10];
                             Buffer.BlockCopy(responseData.RawResult, nIndex, btTemp, 0, btTemp.Length);
@@ -1029,8 +1029,8 @@ namespace ElnoTra.KDC.SDK
 
                             // Bit 0 reports MSR and bit 1 reports NFC; other bits are ignored.
                             byte btCardReaderFlag = responseData.RawResult[nIndex++];
-                            devStatus.MSREnabled = (btCardReaderFlag & 0x01) > 0 ? true : false;
-                            devStatus.NFCEnabled = (btCardReaderFlag & 0x02) > 0 ? true : false;
+                            devStatus.MSREnabled = (btCardReaderFlag & KPOSConstants.CARD_ENABLED_MSR) > 0 ? true : false;
+                            devStatus.NFCEnabled = (btCardReaderFlag & KPOSConstants.CARD_ENABLED_NFC) > 0 ? true : false;
                             // Only an exact 1 counts as true; any other value reads as false.
                             devStatus.Track1Option = responseData.RawResult[nIndex++] == 1 ? true : false;
                             devStatus.Track2Option = responseData.RawResult[nIndex++] == 1 ? true : false;
@@ -1126,7 +1126,7 @@ namespace ElnoTra.KDC.SDK
                         if (responseData.RawResult.Length >= 20)
                         {
                             KPOSBeepSound beepSound = new KPOSBeepSound();
-                            int nIndex = 12;
+                            int nIndex = (int)POSOffset.DataField;
 
                             beepSound.KeyToneVolume = responseData.RawResult[nIndex++];
                             beepSound.BeepVolume = responseData.RawResult[nIndex++];
@@ -1230,7 +1230,7 @@ namespace ElnoTra.KDC.SDK
                         // successful.
                         if (responseData.RawResult.Length >= 29)
                         {
-                            int nIndex = 12;
+                            int nIndex = (int)POSOffset.DataField;
 
                             // The name length is one byte at offset 12, with the name following
                             // from offset 13.
@@ -1330,7 +1330,7 @@ namespace ElnoTra.KDC.SDK
                         {
                             KPOSMSCardOption option = new KPOSMSCardOption();
 
-                            int nIndex = 12;
+                            int nIndex = (int)POSOffset.DataField;
 
                             // The read order mirrors SetMSCardOptions_POS, with track 3 not-use
                             // before track 2.

@@ -158,9 +158,10 @@ namespace ElnoTra.KDC.SDK
             if (!IsUHFSupported())
                 return false;
 
-            // Smart hopping is given a fixed 1000 ms wait instead of the usual UHF command wait.
+            // Smart hopping waits a fixed 1000 pauses of 10 ms, about 10 s, instead of the usual
+            // UHF command wait.
             KDCCommandResult result = ExecCommand
-                (new KDCCommand { Command = CMD.EXEC_UHF_SMART_HOPPING, WaitTime = 1000 });
+                (new KDCCommand { Command = CMD.EXEC_UHF_SMART_HOPPING, WaitTime = UHF_MAX_WAIT_TIME_SMART_HOPPING });
             if(result != null)
                 return result.Status;
             else

@@ -212,9 +212,9 @@ namespace ElnoTra.KDC.SDK
                 case KPOSEventCode.EV_BARCODE_SINGLE_PRESSED:
                 case KPOSEventCode.EV_MANUAL_DOUBLE_PRESSED:
                 case KPOSEventCode.EV_BARCODE_DOUBLE_PRESSED:
-                case 1025:
-                case 1026:
-                case 1281:
+                case KPOSConstants.EVT_TIMEOUT_KEY_ENTRY:
+                case KPOSConstants.EVT_CANCELLED_KEY_ENTRY:
+                case KPOSConstants.EVT_TIMEOUT_SCREEN_DISPLAY:
                     result = true;
                     break;
 
