@@ -40,15 +40,11 @@ namespace ElnoTra.KDC.SDK
         {
             List<byte> sendBytes = new List<byte>();
 
-            string commandString = string.Empty;
-
             string parameterString = string.Empty;
             if (!string.IsNullOrEmpty(Param))
                 parameterString = Param + "#";
 
-            commandString = Command + parameterString;
-
-            sendBytes.AddRange(Encoding.UTF8.GetBytes(commandString));
+            sendBytes.AddRange(Encoding.UTF8.GetBytes(Command + parameterString));
 
             if (ByteParam != null && ByteParam.Length > 0)
             {

@@ -220,11 +220,9 @@ namespace ElnoTra.KDC.SDK
         /// <returns>2byte integer</returns>
         public static Int16 ToShort(byte[] bytes)
         {
-            Int16 value = 0;
             // The first byte is the high byte. For example, {0x01, 0x02} gives 258. Fewer than two
             // bytes throws, because this method has no try block.
-            value = (short)(((int)bytes[0] << 8) | ((int)bytes[1] & 0xFF));
-            return value;
+            return (short)(((int)bytes[0] << 8) | ((int)bytes[1] & 0xFF));
         }
 
         /// <summary>

@@ -53,9 +53,7 @@ namespace ElnoTra.KDC.SDK
 
             // Masking the last byte: with value 0x05, tracks with enum values 0 and 2 read as
             // enabled and value 1 does not.
-            var ret= (_tracks[arrayIndex - 1] & (1 << (int)track)) > 0;
-
-            return ret;
+            return (_tracks[arrayIndex - 1] & (1 << (int)track)) > 0;
         }
 
         public bool IsTrack1Enabled()

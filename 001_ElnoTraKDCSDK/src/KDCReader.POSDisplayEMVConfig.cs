@@ -121,13 +121,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
                     return result;
                 }
 
@@ -149,7 +149,7 @@ namespace ElnoTra.KDC.SDK
                             // as ReturnCodeFail.
                             if (dataBuf.Length < (int)POSOffset.DataField + 5)
                             {
-                                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
                                 return result;
                             }
 
@@ -176,7 +176,7 @@ namespace ElnoTra.KDC.SDK
 
                                 byte[] dataTransactionTest = new byte[nDataLength];
                                 Buffer.BlockCopy(dataBuf, nDataOffset, dataTransactionTest, 0, nDataLength);
-                                (result as KPOSResult).SetTag(dataTransactionTest);
+                                result.SetTag(dataTransactionTest);
                                 nDataOffset += nDataLength;
                             }
 
@@ -195,7 +195,7 @@ namespace ElnoTra.KDC.SDK
 
                                 byte[] dataSelectPPSE = new byte[nDataLength];
                                 Buffer.BlockCopy(dataBuf, nDataOffset, dataSelectPPSE, 0, nDataLength);
-                                (result as KPOSResult).SetSelectPPSE(dataSelectPPSE);
+                                result.SetSelectPPSE(dataSelectPPSE);
                                 nDataOffset += nDataLength;
                             }
 
@@ -211,7 +211,7 @@ namespace ElnoTra.KDC.SDK
 
                                 byte[] dataSelectADF = new byte[nDataLength];
                                 Buffer.BlockCopy(dataBuf, nDataOffset, dataSelectADF, 0, nDataLength);
-                                (result as KPOSResult).SetSelectADF(dataSelectADF);
+                                result.SetSelectADF(dataSelectADF);
                                 nDataOffset += nDataLength;
                             }
 
@@ -227,7 +227,7 @@ namespace ElnoTra.KDC.SDK
 
                                 byte[] dataGPO = new byte[nDataLength];
                                 Buffer.BlockCopy(dataBuf, nDataOffset, dataGPO, 0, nDataLength);
-                                (result as KPOSResult).SetGPO(dataGPO);
+                                result.SetGPO(dataGPO);
                                 nDataOffset += nDataLength;
                             }
 
@@ -244,7 +244,7 @@ namespace ElnoTra.KDC.SDK
 
                                 byte[] dataReadRecord = new byte[nDataLength];
                                 Buffer.BlockCopy(dataBuf, nDataOffset, dataReadRecord, 0, nDataLength);
-                                (result as KPOSResult).SetReadRecord(dataReadRecord);
+                                result.SetReadRecord(dataReadRecord);
                                 nDataOffset += nDataLength;
                             }
                         }
@@ -253,7 +253,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
             }
 
             return result;
@@ -343,13 +343,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
                     return result;
                 }
 
@@ -367,7 +367,7 @@ namespace ElnoTra.KDC.SDK
                         // reported as ReturnCodeFail by the catch.
                         if (dataBuf.Length < (int)POSOffset.DataField + 4)
                         {
-                            (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                            result.SetResultCode((short)ReturnCode.ReturnCodeFail);
                             return result;
                         }
 
@@ -381,7 +381,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
             }
 
             return result;
@@ -1244,13 +1244,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
                     return result;
                 }
 
@@ -1276,7 +1276,7 @@ namespace ElnoTra.KDC.SDK
                             // bounded only by the exception path.
                             if (dataBuf.Length < (int)POSOffset.DataField + 3)
                             {
-                                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
                                 return result;
                             }
 
@@ -1311,7 +1311,7 @@ namespace ElnoTra.KDC.SDK
                                     emvBatchItem = new EMVBatchData(nTag, value, nValueSizeInByteOrder);
                                     emvBatchData.Add(emvBatchItem);
                                 }
-                                (result as KPOSResult).SetEMVBatchDataList(emvBatchData);
+                                result.SetEMVBatchDataList(emvBatchData);
                             }
                         }
                     }
@@ -1319,7 +1319,7 @@ namespace ElnoTra.KDC.SDK
             }
             catch (Exception)
             {
-                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
             }
 
             return result;
@@ -1365,13 +1365,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
                     return result;
                 }
 
@@ -1386,7 +1386,7 @@ namespace ElnoTra.KDC.SDK
                         // Those 2 bytes are required but not read.
                         if (kposResponse.RawResult == null || kposResponse.RawResult.Length < (int)POSOffset.DataField + 2 * 40 + 2)
                         {
-                            (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                            result.SetResultCode((short)ReturnCode.ReturnCodeFail);
                             return result;
                         }
 
@@ -1396,18 +1396,18 @@ namespace ElnoTra.KDC.SDK
                         int nSizeOfEachChecksum = 40;
                         byte[] bufKernelsChecksum = new byte[nSizeOfEachChecksum];
                         Buffer.BlockCopy(kposResponse.RawResult, nDataOffset, bufKernelsChecksum, 0, nSizeOfEachChecksum);
-                        (result as KPOSResult).SetKernelChecksum(bufKernelsChecksum);
+                        result.SetKernelChecksum(bufKernelsChecksum);
                         nDataOffset += nSizeOfEachChecksum;
                         byte[] bufConfigChecksum = new byte[nSizeOfEachChecksum];
                         Buffer.BlockCopy(kposResponse.RawResult, nDataOffset, bufConfigChecksum, 0, nSizeOfEachChecksum);
-                        (result as KPOSResult).SetConfigChecksum(bufConfigChecksum);
+                        result.SetConfigChecksum(bufConfigChecksum);
                         nDataOffset += nSizeOfEachChecksum;
                     }
                 }
             }
             catch (Exception)
             {
-                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
             }
 
             return result;
@@ -1452,13 +1452,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
                     return result;
                 }
 
@@ -1473,7 +1473,7 @@ namespace ElnoTra.KDC.SDK
                         // A null RawResult throws here and is reported as ReturnCodeFail.
                         if (kposResponse.RawResult.Length < (int)POSOffset.DataField + 5)
                         {
-                            (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                            result.SetResultCode((short)ReturnCode.ReturnCodeFail);
                             return result;
                         }
 
@@ -1495,13 +1495,13 @@ namespace ElnoTra.KDC.SDK
                         // makes BlockCopy throw, which gives ReturnCodeFail.
                         tornRecord = new byte[nTornRecordLength];
                         Buffer.BlockCopy(kposResponse.RawResult, nDataOffset, tornRecord, 0, nTornRecordLength);
-                        (result as KPOSResult).SetKPOSTornLog(new KPOSTornLog(ReturncodeExceptionHandling, nTornRecordLength, tornRecord));
+                        result.SetKPOSTornLog(new KPOSTornLog(ReturncodeExceptionHandling, nTornRecordLength, tornRecord));
                     }
                 }
             }
             catch (Exception)
             {
-                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
             }
 
             return result;
@@ -1549,13 +1549,13 @@ namespace ElnoTra.KDC.SDK
             {
                 if (!_isKPOSDevice)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeNotSupportedCommand);
                     return result;
                 }
 
                 if (_deviceState == States.COMMAND_STATE)
                 {
-                    (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
+                    result.SetResultCode((short)ReturnCode.ReturnCodeBusyToOtherRequest);
                     return result;
                 }
 
@@ -1571,7 +1571,7 @@ namespace ElnoTra.KDC.SDK
                         // ReturnCodeFail.
                         if (kposResponse.RawResult.Length < (int)POSOffset.DataField + 2 * 40 + 2)
                         {
-                            (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                            result.SetResultCode((short)ReturnCode.ReturnCodeFail);
                             return result;
                         }
                         
@@ -1579,18 +1579,18 @@ namespace ElnoTra.KDC.SDK
                         int nSizeOfEachChecksum = 40;
                         byte[] bufKernelsChecksum = new byte[nSizeOfEachChecksum];
                         Buffer.BlockCopy(kposResponse.RawResult, nDataOffset, bufKernelsChecksum, 0, nSizeOfEachChecksum);
-                        (result as KPOSResult).SetKernelChecksum(bufKernelsChecksum);
+                        result.SetKernelChecksum(bufKernelsChecksum);
                         nDataOffset += nSizeOfEachChecksum;
                         byte[] bufConfigChecksum = new byte[nSizeOfEachChecksum];
                         Buffer.BlockCopy(kposResponse.RawResult, nDataOffset, bufConfigChecksum, 0, nSizeOfEachChecksum);
-                        (result as KPOSResult).SetConfigChecksum(bufConfigChecksum);
+                        result.SetConfigChecksum(bufConfigChecksum);
                         nDataOffset += nSizeOfEachChecksum;
                     }
                 }
             }
             catch (Exception)
             {
-                (result as KPOSResult).SetResultCode((short)ReturnCode.ReturnCodeFail);
+                result.SetResultCode((short)ReturnCode.ReturnCodeFail);
             }
 
             return result;

@@ -850,8 +850,7 @@ namespace ElnoTra.KDC.SDK
             {
                 // The length goes out as a single character whose code is the length. For example,
                 // len 10 becomes the character 0x0A, placed before the data.
-                var tmpLen = (Char)len;
-                cmd.Append(tmpLen.ToString());
+                cmd.Append((char)len);
                 cmd.Append(data);
                 var cmdResult = ExecCommand(new KDCCommand { Command = CMD.SET_NFC_DATA_INTO_TAG, Param = cmd.ToString() });
             }

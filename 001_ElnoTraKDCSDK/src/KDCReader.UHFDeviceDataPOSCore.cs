@@ -222,7 +222,7 @@ namespace ElnoTra.KDC.SDK
                     i += 2;
 
                     tag = new byte[len];//{0x18, 0x00, 0x00, 0x00}
-                    Buffer.BlockCopy(_wedgedData.rawData, i, tag, 0, (int)len);
+                    Buffer.BlockCopy(_wedgedData.rawData, i, tag, 0, len);
                     epc2String = KDCConverter.ToHexString(tag, "X2");
                     _wedgedData.uhfList.Add(!string.IsNullOrEmpty(epc2String) ? epc2String : string.Empty);
 

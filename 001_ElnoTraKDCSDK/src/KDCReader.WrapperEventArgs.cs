@@ -92,7 +92,7 @@ namespace ElnoTra.KDC.SDK
         {
             // Events are raised only when at least one handler is attached; raising a null
             // delegate would throw.
-            if (ConnectionChanged != null) ConnectionChanged((int)status);
+            if (ConnectionChanged != null) ConnectionChanged(status);
         }
 
         public void WrapperDataReceivedHandler()

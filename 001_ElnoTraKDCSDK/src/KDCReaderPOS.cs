@@ -1182,7 +1182,7 @@ namespace ElnoTra.KDC.SDK
 
                 // Copies only as many bytes as there are characters. With multi-byte characters
                 // the tail of the encoded name is dropped, so the name can be cut mid-character.
-                Buffer.BlockCopy(btName, 0, btSendData, 1, (int)bluetoothName.Length);
+                Buffer.BlockCopy(btName, 0, btSendData, 1, bluetoothName.Length);
 
                 KPOSResponse responseData = ExecCommand_POS(new KPOSRequest(KDCConverter.To2ByteArray((short)CommandCodes.COMMAND_CODE_SET_BLUETOOTH_NAME), btSendData));
                 if (responseData != null)

@@ -97,13 +97,10 @@ namespace ElnoTra.KDC.SDK
             if (!IsUHFSupported())
                 return false;
 
-            bool result = false;
             KDCCommandResult res = ExecCommand(new KDCCommand { Command = CMD.IS_UHF_MODULE_ATTACHED });
             // The module counts as attached only if the command succeeds and the reply carries
             // data. The content of that data is not checked.
-            result = res != null && res.Status && res.RawResult != null;
-
-            return result;
+            return res != null && res.Status && res.RawResult != null;
         }
 
         /// <summary>
