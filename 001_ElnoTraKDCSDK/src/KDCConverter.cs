@@ -6,7 +6,7 @@ using System.Text;
 namespace ElnoTra.KDC.SDK
 {
     /// <summary>
-    /// exchange data between managed, unmanaged
+    /// Converts between byte arrays and DateTime, int, short and hex text
     /// </summary>
     public sealed class KDCConverter
     {
@@ -95,10 +95,10 @@ namespace ElnoTra.KDC.SDK
         }
 
         /// <summary>
-        /// Convert Date time to String byte array
+        /// Convert DateTime to a 6-char string of raw values (YYMMDDhhmmss)
         /// </summary>
         /// <param name="value">DateTime</param>
-        /// <returns>String byte array</returns>
+        /// <returns>String with one raw value per char</returns>
         public static string ToString(DateTime value)
         {
             char[] temp = new char[6];

@@ -324,13 +324,11 @@ namespace ElnoTra.KDC.SDK
         /// <summary>
         /// The KPOSResult class is returned to the user.
         /// [ResultCode]
-        /// POSCommon.ReturnCodeSuccess
-        /// POSCommon.ReturnCodeNotSupportedCommand
-        /// POSCommon.ReturnCodeBusyToOtherRequest
-        /// POSCommon.ReturnCodeInvalidParameter
-        /// POSCommon.ReturnCodeMSRReadTimeOut
-        /// POSCommon.ReturnCodeCRCError
-        /// POSCommon.ReturnCodeFail
+        /// ReturnCode.ReturnCodeSuccess
+        /// ReturnCode.ReturnCodeNotSupportedCommand
+        /// ReturnCode.ReturnCodeBusyToOtherRequest
+        /// ReturnCode.ReturnCodeInvalidParameter
+        /// ReturnCode.ReturnCodeFail
         /// [Attribute]
         /// KPOSResult.GetSupportedLocales()
         /// </summary>
@@ -390,13 +388,11 @@ namespace ElnoTra.KDC.SDK
         /// <summary>
         /// Sets the message to be displayed by line number on the terminal along with the language font and the timeout
         /// [ResultCode]
-        /// POSCommon.ReturnCodeSuccess
-        /// POSCommon.ReturnCodeNotSupportedCommand
-        /// POSCommon.ReturnCodeBusyToOtherRequest
-        /// POSCommon.ReturnCodeInvalidParameter
-        /// POSCommon.ReturnCodeMSRReadTimeOut
-        /// POSCommon.ReturnCodeCRCError
-        /// POSCommon.ReturnCodeFail
+        /// ReturnCode.ReturnCodeSuccess
+        /// ReturnCode.ReturnCodeNotSupportedCommand
+        /// ReturnCode.ReturnCodeBusyToOtherRequest
+        /// ReturnCode.ReturnCodeInvalidParameter
+        /// ReturnCode.ReturnCodeFail
         /// [Attribute]
         /// string      line1Message - Message to be displayed on line 1
         /// string      line2Message - Message to be displayed on line 2
@@ -732,13 +728,11 @@ namespace ElnoTra.KDC.SDK
         /// <summary>
         /// <para>This command provides the ability to send a message to be printed/displayed on the terminal</para>
         /// [ResultCode]
-        /// POSCommon.ReturnCodeSuccess
-        /// POSCommon.ReturnCodeNotSupportedCommand
-        /// POSCommon.ReturnCodeBusyToOtherRequest
-        /// POSCommon.ReturnCodeInvalidParameter
-        /// POSCommon.ReturnCodeMSRReadTimeOut
-        /// POSCommon.ReturnCodeCRCError
-        /// POSCommon.ReturnCodeFail
+        /// ReturnCode.ReturnCodeSuccess
+        /// ReturnCode.ReturnCodeNotSupportedCommand
+        /// ReturnCode.ReturnCodeBusyToOtherRequest
+        /// ReturnCode.ReturnCodeInvalidParameter
+        /// ReturnCode.ReturnCodeFail
         /// </summary>
         /// <param name="line1Message">Message to be displayed on line 1</param>
         /// <param name="line2Message">Message to be displayed on line 2</param>

@@ -172,7 +172,7 @@ namespace ElnoTra.KDC.SDK
                                                     // packet data
                                                     if (_rxBufferPtr == 4)
                                                     {
-                                                        // get the packet length (unsigned int) in little endian form
+                                                        // get the 3-byte big-endian packet length
                                                         _incomingData.TotalPacketLength = ((_rxBuffer[1] << 16)
                                                                                            + (_rxBuffer[2] << 8) +
                                                                                            (_rxBuffer[3]));
@@ -671,7 +671,7 @@ namespace ElnoTra.KDC.SDK
                                 // packet data
                                 if (_rxBufferPtr == 4)
                                 {
-                                    // get the packet length (unsigned int) in little endian form
+                                    // get the 3-byte big-endian packet length
                                     _incomingData.TotalPacketLength =
                                     (_rxBuffer[1] << 16) + (_rxBuffer[2] << 8) + (_rxBuffer[3]);
                                 }

@@ -14,7 +14,7 @@ namespace ElnoTra.KDC.SDK
         #region Common
 
         /// <summary>
-        /// Authenticate a EPCUOC Gen2 RFID tag that currently speaking with the RFID module.
+        /// Authenticate a EPC Gen2 RFID tag that currently speaking with the RFID module.
         /// The command send 16-byte random number to the tag and module receives 32-byte encrypted response from the tag.
         /// Then, KDC reader module sends the 32-byte encrypted response to the application.
         /// </summary>
@@ -260,9 +260,8 @@ namespace ElnoTra.KDC.SDK
         /// <example>
         /// Please use "SetApplicationData" method to write data to KDCRD2D device first.
         /// <code>
-        /// string[] args = { "COM20" };
-        /// KDCReader objKDCReader = new KDCReader(args);
-        /// objKDCReader.EstablishDeviceConnection();
+        /// KDCReader objKDCReader = new KDCReader();
+        /// objKDCReader.Connect("COM20");
         /// //1. SetApplicationData to KDCRD2D
         /// char[] charData = new char[1024];
         /// for (int iIndex = 0; iIndex &lt; 1024; iIndex++ ) {
@@ -278,7 +277,7 @@ namespace ElnoTra.KDC.SDK
         /// //2. read application data from KDCRD2D
         /// byteData = objKDCReader.GetApplicationData(); 
         /// //display result
-        /// Console.WriteLine(objKDCReader.ConvertToUsingString(byteData));        
+        /// Console.WriteLine(KDCConverter.ToHexString(byteData, "X2"));        
         /// </code></example>
         /// <returns>NULL if failed or
         /// byte array if success</returns>
@@ -447,14 +446,6 @@ namespace ElnoTra.KDC.SDK
         /// <code>
         /// objKDCReader.DiscoverBluetoothInformation();
         /// byte[] byteData = objKDCReader.GetBluetoothInformation();
-        /// BluetoothNetwork objBluetoothNetwork = new BluetoothNetwork();
-        /// 
-        /// objBluetoothNetwork.SetContent(byteData);
-        /// BluetoothDevice objBluetoothDevice = new BluetoothDevice();
-        /// for (int iIndex = 0; iIndex &lt; objBluetoothNetwork.GetTotalDevice(); iIndex++ ) {
-        ///         objBluetoothDevice = objBluetoothNetwork.GetDevice(iIndex);
-        ///         Console.WriteLine(objBluetoothDevice.ToString());
-        /// }
         /// <para></para>
         /// </code></example>
         /// <returns>
@@ -507,7 +498,7 @@ namespace ElnoTra.KDC.SDK
         /// try {
         ///         objKDCReader.SetBitmapByIndex(data, 0);
         ///         byte[] byteData = objKDCReader.GetBitmapByIndex((UInt16) 0);
-        ///         Console.WriteLine(objKDCReader.ConvertToUsingString(byteData));
+        ///         Console.WriteLine(KDCConverter.ToHexString(byteData, "X2"));
         /// } catch (Exception e) {
         ///         Console.WriteLine(e.Message);
         /// }
@@ -1026,7 +1017,6 @@ namespace ElnoTra.KDC.SDK
 
         /// <summary>
         /// send command to KDC Read and get the result of the command
-        /// *** HIGHLY LOCKED ***
         /// </summary>
         /// <param name="command">command with parameter</param>
         /// <returns>POSResponse(null if error occurs) if the connection is working</returns>
@@ -1088,7 +1078,6 @@ namespace ElnoTra.KDC.SDK
 
         /// <summary>
         /// This function is used to send wakeup command until device response ack or timeout.
-        /// THIS FUNCTION IS DESIGNED TO BE CALLED WITHIN A LOCK
         /// </summary>
         /// <returns>true if device response acknowledge or false if timeout</returns>
         public bool WakeupKPOS()
@@ -1314,10 +1303,10 @@ namespace ElnoTra.KDC.SDK
         /// <summary>
         /// This command serves the function to clear LCD display completely.<br/>
         /// </summary>
-        /// <returns>Result code, for details please see class {POSResult.cs}
+        /// <returns>Result code, for details please see the KPOSConstants.RCODE_ values
         ///<example><code>ReadData_POS();
         ///int ret = _objKDCReader.ClearDisplay_POS();
-        ///if (ret == POSResult.POS_RESULT_SUCCESS)
+        ///if (ret == KPOSConstants.RCODE_SUCCESS)
         ///{
         ///    Console.WriteLine("Clear LCD complete successfully.");
         ///}
@@ -1377,10 +1366,7 @@ namespace ElnoTra.KDC.SDK
         /// <param name="enableMask">activates the masking function to block out digits<br/>
         /// false = disables masking(default value)<br/>
         /// true = enables masking</param>
-        /// <returns>Result code, for details please see class {POSResult.cs} 
-        /// <example>
-        /// For Demo, check out ExecReadDataPOS class online.
-        /// </example>
+        /// <returns>Result code, for details please see the KPOSConstants.RCODE_ values 
         /// </returns>
         public int ReadData_POS(short titleID, short target, short timeout, short maxDigit, bool enableMask)
         {
@@ -1422,10 +1408,10 @@ namespace ElnoTra.KDC.SDK
         /// Notes: if a KPOS barcode event is occurs then the event handler will called,
         /// and will eventually cancel the read data.
         /// </summary>
-        /// <returns>Result code, for details please see class {POSResult.cs} 
+        /// <returns>Result code, for details please see the KPOSConstants.RCODE_ values 
         ///<example><code>ReadData_POS();
         ///int ret = _objKDCReader.CancelReadData_POS();
-        ///if (ret == POSResult.POS_RESULT_SUCCESS)
+        ///if (ret == KPOSConstants.RCODE_SUCCESS)
         ///{
         ///    Console.WriteLine("Cancel successfully.");
         ///}
@@ -1464,10 +1450,10 @@ namespace ElnoTra.KDC.SDK
         /// This command asks KDC POS device to "beep and vibrate" – similar to the SD Finding Mode.
         /// </summary>
         /// <param name="count">is the count (1-5) of successive beeps and vibrations.</param>
-        /// <returns>Result code, for details please see class {POSResult.cs}
+        /// <returns>Result code, for details please see the KPOSConstants.RCODE_ values
         ///<example><code>ReadData_POS();
         ///int ret = _objKDCReader.FindMyKDC_POS(2);
-        ///if (ret == POSResult.POS_RESULT_SUCCESS)
+        ///if (ret == KPOSConstants.RCODE_SUCCESS)
         ///{
         ///    Console.WriteLine("SUCCESS.");
         ///}
@@ -1518,7 +1504,7 @@ namespace ElnoTra.KDC.SDK
         /// successful reading of the barcode has been made. (This process mimics the phrase “pull the
         /// trigger ON and release the trigger”.)
         /// </summary>
-        /// <returns>Result code, for details please see class {POSResult.cs}</returns>
+        /// <returns>Result code, for details please see the KPOSConstants.RCODE_ values</returns>
         /// <example>
         /// For Demo, check out the use of this function online, please see class SoftwareTrigger.cs.
         /// </example>

@@ -603,7 +603,7 @@ namespace ElnoTra.KDC.SDK
                             bool tagFound = false;
                             string[] tmpList = null;
                             List<string> checkedEPCList = null;
-                            // Header followed by 5 columns
+                            // Skip the 5-character header, then split the EPC entries on ';'
                             tmpList = res.Result.Substring(5).Split(';');
                             if (tmpList != null && tmpList.Length > 0)
                             {

@@ -13,7 +13,7 @@ namespace ElnoTra.KDC.SDK
         /// Constant for waiting a response from a POS during invoking a command or method 
         internal const int MAX_NUMBER_OF_PAUSES_BETWEEN_BYTE_IO_WAITING_FOR_A_COMMAND_POS = 500;
 
-        /// Constant for Command Size
+        /// Size of the request start bytes
         internal const Int16 SIZE_REQ_START = 2;
         /// <summary>
         /// A request frame is start 2 + length 2 + reserved 4 + command 2 + payload + CRC 2, so it

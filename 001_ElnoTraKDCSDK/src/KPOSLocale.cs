@@ -7,7 +7,7 @@ namespace ElnoTra.KDC.SDK
         private byte _id = 0;
         private short _bitMask = 0;
 
-        // Encoding for language, PM-198
+        // Encoding for language
         private string _encoding = string.Empty;
 
         private string _name = string.Empty;
@@ -48,7 +48,7 @@ namespace ElnoTra.KDC.SDK
             return _id;
         }
 
-        // For encoding for language, PM-198
+        // For encoding for language
         internal string GetEncoding()
         {
             return _encoding;
