@@ -3625,8 +3625,9 @@ namespace PrintEngine.Model
                             LogEntry msgBartenderMessage = new Model.LogEntry(Model.LogEntryTypeEnum.print,
                                         "Bartendermeldung(" + item.Severity.ToString() + "): " + item.Text + "(" + item.ID.ToString() + ") - ");
                             PrintEngineRuntime.LogHandler.AddLogEntry(msgBartenderMessage);
+                            // Only the first error moves the file; it is gone from the work path after that.
+                            if (!withErrors) System.IO.File.Move(iCommandPath, iBasePathCommandErr + ifileNameCommand);
                             withErrors = true;
-                            System.IO.File.Move(iCommandPath, iBasePathCommandErr + ifileNameCommand);
 
                         }
                         else
