@@ -61,6 +61,8 @@ namespace Tests.PrintEngine
         {
             using (var pe = new PrintEngineProcess("Bartender"))
             {
+                pe.Drop("ShutDown", "{\"CommandType\":\"ShutDown\",\"Refer");
+                pe.WaitForFile("Interface/ShutDown/work", "*cmd.json");
                 pe.Drop("ShutDown", "{\"CommandType\":\"ShutDown\",\"Reference\":\"R1\",\"ProcessID\":1}");
                 pe.WaitForFile("Interface/ShutDown/err", "*cmd.json");
                 Assert.False(pe.Process.HasExited);
@@ -87,6 +89,9 @@ namespace Tests.PrintEngine
             using (var zebra = new ZebraListener())
             using (var pe = new PrintEngineProcess("Bartender"))
             {
+                // A command file cut short, as while its writer still writes, must not end printing.
+                pe.Drop("Print", "{\"CommandType\":\"Print\",\"Refer");
+                pe.WaitForFile("Interface/Print/work", "*cmd.json");
                 pe.Drop("Print", Command("Print", NewTemplate(pe, "Bartender"), zebra.Port));
                 string printed = File.ReadAllText(pe.WaitForFile("printed", "*.txt"));
 

@@ -2730,12 +2730,17 @@ namespace PrintEngine.Model
                                                             "Verschiebe Datei ins Arbeitsverzeichnis: " + currentCommandFileWork);
                         PrintEngineRuntime.LogHandler.AddLogEntry(logEntryWork);
 
+                        PrintEngineCommand printEngineCommand;
                         try
                         {
                             // Moving the file first claims it, so the next poll does not see it
-                            // again. If the move fails, the read below throws and the outer catch
-                            // ends this loop for the rest of the process.
+                            // again. If the move fails, the file is left for the next poll; one
+                            // that cannot be read stays in work.
                             File.Move(item, currentPath);
+
+                            string json = System.IO.File.ReadAllText(currentPath);
+
+                            printEngineCommand = (PrintEngineCommand)JsonConvert.DeserializeObject(json, Type.GetType("PrintEngine.Model.PrintEngineCommand"));
                         }
                         catch (Exception ex)
                         {
@@ -2743,14 +2748,8 @@ namespace PrintEngine.Model
                             LogEntry logEntryW = new LogEntry(LogEntryTypeEnum.system,
                                                     "Fehler: " + ex.Message);
                             PrintEngineRuntime.LogHandler.AddLogEntry(logEntryW);
+                            continue;
                         }
-
-
-
-
-                        string json = System.IO.File.ReadAllText(currentPath);
-
-                        PrintEngineCommand printEngineCommand = (PrintEngineCommand)JsonConvert.DeserializeObject(json, Type.GetType("PrintEngine.Model.PrintEngineCommand"));
 
                         if (string.IsNullOrEmpty(printEngineCommand.Reference))
                         {
@@ -3095,8 +3094,8 @@ namespace PrintEngine.Model
 
         /// <summary>
         /// Polls the Print folder and either prints directly or, with CreatePrintFile, prints
-        /// through a file-port printer and collects the resulting file. There is no try around a
-        /// single file, so any exception ends this loop for the rest of the process.
+        /// through a file-port printer and collects the resulting file. Only moving and reading a
+        /// command file are in a try; any later exception ends this loop for the rest of the process.
         /// </summary>
         public static void HandlePrintCommands(int iLoopSpeed)
         {
@@ -3137,11 +3136,23 @@ namespace PrintEngine.Model
                     PrintEngineRuntime.LogHandler.AddLogEntry(logEntryWork);
                     //Verschieben
 
-                    File.Move(item, currentPath);
+                    PrintEngineCommand printEngineCommand;
+                    try
+                    {
+                        File.Move(item, currentPath);
 
-                    string json = System.IO.File.ReadAllText(currentPath);
+                        string json = System.IO.File.ReadAllText(currentPath);
 
-                    PrintEngineCommand printEngineCommand = (PrintEngineCommand)JsonConvert.DeserializeObject(json, Type.GetType("PrintEngine.Model.PrintEngineCommand"));
+                        printEngineCommand = (PrintEngineCommand)JsonConvert.DeserializeObject(json, Type.GetType("PrintEngine.Model.PrintEngineCommand"));
+                    }
+                    catch (Exception ex)
+                    {
+                        // A file still held by its writer stays for the next poll; one that cannot
+                        // be read stays in work.
+                        LogEntry logEntryEx = new LogEntry(LogEntryTypeEnum.print, "Fehler!!! " + ex.Message);
+                        PrintEngineRuntime.LogHandler.AddLogEntry(logEntryEx);
+                        continue;
+                    }
 
                     if (printEngineCommand.CommandTypeEnum == CommandTypeEnum.Print)
                     {
@@ -3662,8 +3673,8 @@ namespace PrintEngine.Model
 
         /// <summary>
         /// Polls the Preview folder and passes CreatePreviewFile commands to the creator for the
-        /// current engine. The file is moved and read outside the try, so an unreadable file ends
-        /// this loop for the rest of the process.
+        /// current engine. A file that cannot be moved yet is logged and taken up again by the next
+        /// poll.
         /// </summary>
         public static void HandlePreviewCommands(int iLoopSpeed)
         {
@@ -3706,13 +3717,12 @@ namespace PrintEngine.Model
                                                         "Verschiebe Datei ins Arbeitsverzeichnis: " + currentCommandFileWork);
                     PrintEngineRuntime.LogHandler.AddLogEntry(logEntryWork);
 
-                    //Verschieben
-                    System.IO.File.Move(item, currentPath);
-
-                    string json = System.IO.File.ReadAllText(currentPath);
-
                     try
                     {
+                        //Verschieben
+                        System.IO.File.Move(item, currentPath);
+
+                        string json = System.IO.File.ReadAllText(currentPath);
 
                         PrintEngineCommand printEngineCommand = (PrintEngineCommand)JsonConvert.DeserializeObject(json, Type.GetType("PrintEngine.Model.PrintEngineCommand"));
 
@@ -4182,17 +4192,17 @@ namespace PrintEngine.Model
 
 
 
-                    System.IO.File.Move(item, currentPath);
-
-
-
-
-
-                    string json = System.IO.File.ReadAllText(currentPath);
-
-
                     try
                     {
+                        System.IO.File.Move(item, currentPath);
+
+
+
+
+
+                        string json = System.IO.File.ReadAllText(currentPath);
+
+
                         PrintEngineCommand printEngineCommand = (PrintEngineCommand)JsonConvert.DeserializeObject(json, Type.GetType("PrintEngine.Model.PrintEngineCommand"));
 
 
@@ -4494,17 +4504,17 @@ namespace PrintEngine.Model
 
 
 
-                    System.IO.File.Move(item, currentPath);
-
-
-
-
-
-                    string json = System.IO.File.ReadAllText(currentPath);
-
-
                     try
                     {
+                        System.IO.File.Move(item, currentPath);
+
+
+
+
+
+                        string json = System.IO.File.ReadAllText(currentPath);
+
+
                         PrintEngineCommand printEngineCommand = (PrintEngineCommand)JsonConvert.DeserializeObject(json, Type.GetType("PrintEngine.Model.PrintEngineCommand"));
 
 
