@@ -1882,9 +1882,12 @@ namespace PrintEngine.Model
         }
 
         /// <summary>
-        /// Shared template cache read and written by every polling thread without locking.
+        /// Shared template cache of the polling threads. Each thread holds TemplateLock while it
+        /// handles a command, as the cache and the current document are used by one job at a time.
         /// </summary>
         private static TemplateList _OpenTemplateList = null;
+
+        private static readonly object TemplateLock = new object();
 
         public static TemplateList OpenTemplateList 
         {
@@ -3154,6 +3157,7 @@ namespace PrintEngine.Model
                         continue;
                     }
 
+                    lock (TemplateLock)
                     if (printEngineCommand.CommandTypeEnum == CommandTypeEnum.Print)
                     {
 
@@ -3717,6 +3721,7 @@ namespace PrintEngine.Model
                                                         "Verschiebe Datei ins Arbeitsverzeichnis: " + currentCommandFileWork);
                     PrintEngineRuntime.LogHandler.AddLogEntry(logEntryWork);
 
+                    lock (TemplateLock)
                     try
                     {
                         //Verschieben
@@ -3874,6 +3879,7 @@ namespace PrintEngine.Model
 
                     PrintEngineRuntime.LogHandler.AddLogEntry(logEntry);
 
+                    lock (TemplateLock)
                     try
                     {
                         LogEntry logEntryWork = new LogEntry(LogEntryTypeEnum.print,
@@ -4192,6 +4198,7 @@ namespace PrintEngine.Model
 
 
 
+                    lock (TemplateLock)
                     try
                     {
                         System.IO.File.Move(item, currentPath);
@@ -4504,6 +4511,7 @@ namespace PrintEngine.Model
 
 
 
+                    lock (TemplateLock)
                     try
                     {
                         System.IO.File.Move(item, currentPath);
